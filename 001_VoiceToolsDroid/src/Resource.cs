@@ -1,0 +1,18 @@
+namespace VoiceTools.Droid
+{
+    public partial class Resource
+    {
+        public partial class Style
+        {
+
+            static Style()
+            {
+                Android.Runtime.ResourceIdManager.UpdateIdValues();
+            }
+
+            private Style()
+            {
+            }
+        }
+    }
+}

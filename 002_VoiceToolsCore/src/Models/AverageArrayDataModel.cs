@@ -1,0 +1,9 @@
+namespace VoiceTools.Core.Models
+{
+    public class AverageArrayDataModel
+    {
+        public AverageArrayDataModel()
+        {
+        }
+    }
+}

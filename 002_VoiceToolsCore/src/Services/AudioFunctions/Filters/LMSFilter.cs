@@ -1,0 +1,9 @@
+namespace VoiceTools.Core.Services.AudioFunctions.Filters
+{
+    public class LMSFilter
+    {
+        public LMSFilter()
+        {
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace VoiceTools.Core.Services.AudioFunctions
+{
+    class Formants
+    {
+        public void ApplyPreEmpjasos(float[] data)
+        {
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace VoiceTools.Core.Services.AudioFunctions
+{
+    class PitchYin
+    {
+        public PitchYin()
+        {
+
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace VoiceTools.Core.Services.AudioFunctions.Resampling
+{
+    internal class Resample
+    {
+        public Resample()
+        {
+
+        }
+    }
+}
