@@ -1,6 +1,7 @@
 namespace VoiceTools.Core
 {
     using DryIoc;
+    using Services;
     using Services.AudioFunctions;
     using Services.Interfaces;
     using ViewModels;

@@ -39,20 +39,20 @@ namespace VoiceTools.Core.Controls
                 if (_settingsService.Pitch_ShowGenderRange)
                 {
                     fillBanner(canvas, canvasSize, minYValue, maxYValue, 310, 180,
-                        Color.LightPink, Resources.Pitch_Chart_Female);
+                        Color.LightPink, Properties.Resources.Pitch_Chart_Female);
 
                     fillBanner(canvas, canvasSize, minYValue, maxYValue, 180, 155,
-                        Color.LightGray, Resources.Pitch_Chart_Androgynous);
+                        Color.LightGray, Properties.Resources.Pitch_Chart_Androgynous);
 
                     fillBanner(canvas, canvasSize, minYValue, maxYValue, 165, 85,
-                        Color.LightBlue, Resources.Pitch_Chart_Male);
+                        Color.LightBlue, Properties.Resources.Pitch_Chart_Male);
                 }
 
                 if (_settingsService.Pitch_ShowTarget)
                 {
                     fillBanner(canvas, canvasSize, minYValue, maxYValue, _settingsService.Pitch_TargetHigh,
                         _settingsService.Pitch_TargetLow,
-                        Color.LightGreen, Resources.Pitch_Chart_Target);
+                        Color.LightGreen, Properties.Resources.Pitch_Chart_Target);
                 }
 
                 using (var paint = new SKPaint

@@ -50,7 +50,7 @@ namespace VoiceTools.Core.Controls
                 {
                     fillBanner(canvas, canvasSize, minYValue, maxYValue, _settingsService.Volume_TargetHigh,
                         _settingsService.Volume_TargetLow,
-                        Color.LightGreen, Resources.Pitch_Chart_Target);
+                        Color.LightGreen, Properties.Resources.Volume_Chart_Target);
                 }
 
                 using (var paintBackground = new SKPaint

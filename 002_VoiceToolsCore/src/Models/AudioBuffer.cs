@@ -11,6 +11,8 @@ namespace VoiceTools.Core.Models
 
         public int Length;
 
+        public DateTime LastTimeStamp;
+
         int _maxIncrement;
         int _bufferSize;
         int _bufferSizeExtra;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using VoiceTools.Core.Config;
 using VoiceTools.Core.Controls;
 using VoiceTools.Core.Properties;
 using Xamarin.Essentials;

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Threading;
 using System.Threading.Tasks;
-using Tracking;
 using VoiceTools.Core.Models;
 using static VoiceTools.Core.Properties.Resources;
 using VoiceTools.Core.Services.Interfaces;

@@ -1,6 +1,5 @@
 using System;
 using System.Resources;
-using Tracking;
 using VoiceTools.Core.Services;
 using VoiceTools.Core.Services.Interfaces;
 using VoiceTools.Core.Views;

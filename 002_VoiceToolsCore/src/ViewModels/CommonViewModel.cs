@@ -1,5 +1,4 @@
 using System;
-using Tracking;
 using VoiceTools.Core.Services;
 using VoiceTools.Core.Services.Interfaces;
 using Xamarin.Forms;

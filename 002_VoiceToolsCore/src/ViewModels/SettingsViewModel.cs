@@ -2,10 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using VoiceTools.Core.Controls.SpectrogramView;
+using static VoiceTools.Core.Controls.SpectrogramView;
 using VoiceTools.Core.Properties;
 using VoiceTools.Core.Services.Interfaces;
-using VoiceTools.Core.Services.Services;
 using Xamarin.Essentials;
 
 namespace VoiceTools.Core.ViewModels

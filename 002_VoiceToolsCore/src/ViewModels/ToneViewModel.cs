@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using VoiceTools.Core.Services.Interfaces;
-using VoiceTools.Core.Services.Services;
 using Xamarin.Forms;
 
 namespace VoiceTools.Core.ViewModels

@@ -12,6 +12,8 @@ namespace VoiceTools.Core.Views
 {
     public partial class AnalyseResultPage : ContentPage
     {
+        private ToolbarItem ToolBar_PlayAudio;
+
         private const string VolumeInfo = "The value in brackets is minus the environmental volume.";
 
         private void InitializeComponent()

@@ -23,7 +23,7 @@ namespace VoiceTools.Core.Views
 		{
 			base.OnAppearing();
 			(BindingContext as SpectrogramViewModel).Appearing();
-			((App)(Application.Current)).CurrentPage = this;
+			((App)(Xamarin.Forms.Application.Current)).CurrentPage = this;
 			AdView.Active = true;
 		}
 		protected override void OnParentSet()

@@ -1,0 +1,7 @@
+namespace VoiceTools.Core.Services.Interfaces
+{
+    public interface IAudioFunctionsService
+    {
+        void Stop();
+    }
+}

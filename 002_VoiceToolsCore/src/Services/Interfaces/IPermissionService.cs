@@ -1,0 +1,6 @@
+namespace VoiceTools.Core.Services.Interfaces
+{
+    public interface IPermissionService
+    {
+    }
+}

@@ -1,0 +1,8 @@
+namespace VoiceTools.Core.Services.Interfaces
+{
+    public interface IPhraseService
+    {
+        string GetText();
+        void Reset();
+    }
+}

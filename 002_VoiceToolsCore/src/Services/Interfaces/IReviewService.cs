@@ -1,0 +1,11 @@
+using System.Threading.Tasks;
+
+namespace VoiceTools.Core.Services.Interfaces
+{
+    public interface IReviewService
+    {
+        Task PromptForReviewIfAppropriateAsync();
+        void OpenReviewPage();
+        void RecordSuccessfulEvent();
+    }
+}
