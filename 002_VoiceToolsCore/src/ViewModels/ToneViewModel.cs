@@ -11,6 +11,21 @@ namespace VoiceTools.Core.ViewModels
     {
         Dictionary<double, string> TONES;
 
+        static readonly string[] NOTE_NAMES = { "C", "C#", "D", "D#", "E", "F", "F#", "G", "G#", "A", "A#", "B" };
+
+        public ToneViewModel(IDataService dataService, IAnalyticsService analyticsService, IReviewService reviewService) : base(dataService, analyticsService, reviewService, "Tone")
+        {
+            // Equal-tempered notes from C1 (32.7Hz) to B5 (987.8Hz), A4 = 440Hz, covering the voice
+            // range and the notes of the page's buttons.
+            TONES = new Dictionary<double, string>();
+            for (int midi = 24; midi < 84; midi++)
+            {
+                TONES.Add(440.0 * Math.Pow(2, (midi - 69) / 12.0), NOTE_NAMES[midi % 12] + (midi / 12 - 1));
+            }
+
+            _ = LiveUpdateAsync();
+        }
+
         public string Tone { get; private set; }
         public string ToneDetail { get; private set; }
         public void ToneStop()

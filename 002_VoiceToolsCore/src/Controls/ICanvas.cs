@@ -1,0 +1,9 @@
+namespace VoiceTools.Core.Controls
+{
+    /// <summary>
+    /// The surface a CanvasView renders onto.
+    /// </summary>
+    public interface ICanvas
+    {
+    }
+}

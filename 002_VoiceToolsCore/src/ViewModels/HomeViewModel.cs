@@ -1,0 +1,6 @@
+namespace VoiceTools.Core.ViewModels
+{
+    public class HomeViewModel : ViewModelBase
+    {
+    }
+}
