@@ -16,6 +16,8 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using AdView = VoiceTools.Core.Controls.AdView;
 
+[assembly: ExportRenderer(typeof(AdView), typeof(VoiceTools.Droid.Controls.AdViewRenderer))]
+
 namespace VoiceTools.Droid.Controls
 {
     /// <summary>
@@ -295,7 +297,7 @@ namespace VoiceTools.Droid.Controls
             {
                 // The height is corrected even when inactive, so the layout reserves the right
                 // space.
-                if (myAd.AdSize == AdView.AdSizeEnum.SmartBanner)
+                if (myAd.AdSize == AdView.AdSizeEnum.SmartBannerPortrait)
                 {
                     if (myAd.HeightRequest != GetSmartBannerDpHeight())
                     {
@@ -333,7 +335,7 @@ namespace VoiceTools.Droid.Controls
 
                 switch (myAd.AdSize)
                 {
-                    case AdView.AdSizeEnum.Banner:
+                    case AdView.AdSizeEnum.Standardbanner:
                         adView.AdSize = Android.Gms.Ads.AdSize.Banner;
                         // Fixed sizes take their height from the AdMob size, in dp.
                         myAd.HeightRequest = adView.AdSize.Height;
@@ -354,7 +356,7 @@ namespace VoiceTools.Droid.Controls
                         adView.AdSize = Android.Gms.Ads.AdSize.Leaderboard;
                         myAd.HeightRequest = adView.AdSize.Height;
                         break;
-                    case AdView.AdSizeEnum.SmartBanner:
+                    case AdView.AdSizeEnum.SmartBannerPortrait:
                         adView.AdSize = Android.Gms.Ads.AdSize.SmartBanner;
                         myAd.HeightRequest = GetSmartBannerDpHeight();
                         break;

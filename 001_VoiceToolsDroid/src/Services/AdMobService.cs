@@ -12,6 +12,8 @@ using System.Linq;
 using Android.Provider;
 using Android.Content;
 
+[assembly: Xamarin.Forms.Dependency(typeof(VoiceTools.Droid.Services.AdMobService))]
+
 namespace VoiceTools.Droid.Services
 {
     public class AdMobService : IAdMobService

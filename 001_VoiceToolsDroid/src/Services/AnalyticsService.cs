@@ -12,6 +12,8 @@ using System.Collections.Generic;
 using Firebase.Crashlytics;
 using Firebase.Analytics;
 
+[assembly: Xamarin.Forms.Dependency(typeof(VoiceTools.Droid.Services.AnalyticsService))]
+
 namespace VoiceTools.Droid.Services
 {
     public class AnalyticsService : IAnalyticsService
@@ -91,6 +93,7 @@ namespace VoiceTools.Droid.Services
             if (_once)
                 return;
             _once = true;
+            TrackError(exception);
         }
 
         public string GetAppVersion()

@@ -13,6 +13,8 @@ using VoiceTools.Core.Services.Interfaces;
 using Xamarin.Essentials;
 using ThreadPriority = Android.OS.ThreadPriority;
 
+[assembly: Xamarin.Forms.Dependency(typeof(VoiceTools.Droid.Services.AudioManager))]
+
 namespace VoiceTools.Droid.Services
 {
     public class AudioManager : IAudioManager
@@ -139,6 +141,7 @@ namespace VoiceTools.Droid.Services
         public async Task<int> OpenAsync(bool highQuality, bool useBluetooth, bool useHardwareNoiseCancelation)
         {
             var audiomanager = (Android.Media.AudioManager)MainActivity.Context.GetSystemService(Context.AudioService);
+            HardwareNoiseCancellation = useHardwareNoiseCancelation;
             await MainThread.InvokeOnMainThreadAsync(async () => {
                 var status = await Permissions.CheckStatusAsync<Permissions.Microphone>();
                 if (status != PermissionStatus.Granted)

@@ -161,11 +161,11 @@ namespace Xamarin.Forms.Platform.Android
         public const int Height = 640;
 
         private static readonly ConditionalWeakTable<Element, object> _attached = new ConditionalWeakTable<Element, object>();
-        private static readonly PropertyInfo _isPlatformEnabled = typeof(VisualElement).GetProperty("IsPlatformEnabled", BindingFlags.Instance | BindingFlags.NonPublic);
+        private static readonly PropertyInfo _isPlatformEnabled = typeof(VisualElement).GetProperty("IsPlatformEnabled", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
         private static List<Page> _shown = new List<Page>();
         private static Application _application;
         private static global::Android.Content.Context _context;
-        private static bool _running;
+        private static int _generation;
 
         /// <summary>How an alert is answered: true accepts. Default: cancel.</summary>
         public static Func<AlertArguments, bool> AnswerAlert { get; set; } = a => false;
@@ -196,21 +196,26 @@ namespace Xamarin.Forms.Platform.Android
                 Console.WriteLine($"Action sheet: {args.Title} [{string.Join("] [", args.Buttons)}] [{args.Cancel}] -> {answer}");
                 args.SetResult(answer);
             });
-            if (!_running)
+            var generation = ++_generation;
+            Device.StartTimer(TimeSpan.FromMilliseconds(50), () =>
             {
-                _running = true;
-                Device.StartTimer(TimeSpan.FromMilliseconds(50), () =>
+                if (generation == _generation)
                 {
                     Refresh();
-                    return _running;
-                });
-            }
+                }
+                return generation == _generation;
+            });
             Looper.MainLooper.Post(Refresh);
         }
 
         internal static void Stop()
         {
-            _running = false;
+            _generation++;
+            foreach (var page in _shown.AsEnumerable().Reverse())
+            {
+                page.SendDisappearing();
+            }
+            _shown = new List<Page>();
             MessagingCenter.Unsubscribe<Page, AlertArguments>(typeof(Screen), Page.AlertSignalName);
             MessagingCenter.Unsubscribe<Page, ActionSheetArguments>(typeof(Screen), Page.ActionSheetSignalName);
         }

@@ -61,6 +61,8 @@ namespace SkiaSharp.Views.Forms
     public abstract class SKPaintedView : View
     {
         private bool _paintPending;
+        private SKSurface _surface;
+        private SKImageInfo _info;
 
         public void InvalidateSurface()
         {
@@ -99,20 +101,24 @@ namespace SkiaSharp.Views.Forms
             {
                 return;
             }
-            var info = new SKImageInfo(width, height, SKColorType.Rgba8888, SKAlphaType.Premul);
-            using (var surface = SKSurface.Create(info))
+            // The surface is kept between frames, as a window's is, so a frame that draws nothing
+            // leaves the last one showing.
+            if (_surface == null || _info.Width != width || _info.Height != height)
             {
-                Paint(surface, info);
-                var folder = Environment.GetEnvironmentVariable("ANDROID_SCREENSHOTS");
-                if (!string.IsNullOrEmpty(folder))
+                _surface?.Dispose();
+                _info = new SKImageInfo(width, height, SKColorType.Rgba8888, SKAlphaType.Premul);
+                _surface = SKSurface.Create(_info);
+            }
+            Paint(_surface, _info);
+            var folder = Environment.GetEnvironmentVariable("ANDROID_SCREENSHOTS");
+            if (!string.IsNullOrEmpty(folder))
+            {
+                Directory.CreateDirectory(folder);
+                using (var image = _surface.Snapshot())
+                using (var data = image.Encode(SKEncodedImageFormat.Png, 100))
+                using (var file = File.Create(Path.Combine(folder, GetType().Name + ".png")))
                 {
-                    Directory.CreateDirectory(folder);
-                    using (var image = surface.Snapshot())
-                    using (var data = image.Encode(SKEncodedImageFormat.Png, 100))
-                    using (var file = File.Create(Path.Combine(folder, GetType().Name + ".png")))
-                    {
-                        data.SaveTo(file);
-                    }
+                    data.SaveTo(file);
                 }
             }
         }

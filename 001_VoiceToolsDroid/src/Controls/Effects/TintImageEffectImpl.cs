@@ -4,6 +4,9 @@ using System.Linq;
 using VoiceTools.Core.Controls.Effects;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ResolutionGroupName(TintImageEffect.GROUP_NAME)]
+[assembly: Xamarin.Forms.ExportEffect(typeof(VoiceTools.Droid.Controls.Effects.TintImageEffectImpl), nameof(TintImageEffect))]
+
 namespace VoiceTools.Droid.Controls.Effects
 {
     // Only add to an ImageButton - Xamarin Forms doesn't let the TextColor property work on an ImageButton - always black?!

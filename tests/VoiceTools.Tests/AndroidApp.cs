@@ -1,0 +1,96 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Android.OS;
+using VoiceTools.Core;
+using VoiceTools.Droid;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+namespace VoiceTools.Tests
+{
+    /// <summary>
+    /// Starts the app the way Android does, through MainActivity on the main looper, with a WAV
+    /// file as the microphone and a data folder of its own.
+    /// </summary>
+    public sealed class AndroidApp : IDisposable
+    {
+        public MainActivity Activity { get; private set; }
+        public string DataDir { get; }
+        public string SpeakerWav { get; }
+
+        private AndroidApp(string dataDir)
+        {
+            DataDir = dataDir;
+            SpeakerWav = Path.Combine(dataDir, "speaker.wav");
+        }
+
+        /// <summary>A new process: fresh services. With dataDir, the data of an earlier run is kept.</summary>
+        public static AndroidApp Start(string micWav = null, string dataDir = null, bool waitForTabs = true)
+        {
+            var app = new AndroidApp(dataDir ?? Directory.CreateTempSubdirectory("voicetools").FullName);
+            Environment.SetEnvironmentVariable("ANDROID_DATA_DIR", app.DataDir);
+            Environment.SetEnvironmentVariable("ANDROID_MIC_WAV", micWav);
+            Environment.SetEnvironmentVariable("ANDROID_SPEAKER_WAV", app.SpeakerWav);
+            Screen.AnswerAlert = a => false;
+            Looper.MainLooper.StartThread();
+            Ioc.Container = null;
+            app.Activity = new MainActivity();
+            OnMain(() => app.Activity.PerformCreate(null));
+            OnMain(app.Activity.PerformStart);
+            OnMain(app.Activity.PerformResume);
+            if (waitForTabs)
+            {
+                WaitFor(() => Screen.CurrentPage != null && Application.Current.MainPage is Shell);
+            }
+            return app;
+        }
+
+        public static void OnMain(Action action) => Looper.MainLooper.Send(action);
+
+        public static T OnMain<T>(Func<T> function)
+        {
+            T result = default;
+            Looper.MainLooper.Send(() => result = function());
+            return result;
+        }
+
+        public static void WaitFor(Func<bool> condition, int timeoutMs = 15000)
+        {
+            var clock = Stopwatch.StartNew();
+            while (!OnMain(condition))
+            {
+                if (clock.ElapsedMilliseconds > timeoutMs)
+                {
+                    throw new TimeoutException("The app did not get there in time");
+                }
+                Thread.Sleep(50);
+            }
+        }
+
+        public static Shell Shell => (Shell)Application.Current.MainPage;
+
+        /// <summary>Taps the tab whose page is of type T and waits until it is on screen.</summary>
+        public static T SelectTab<T>() where T : Page
+        {
+            OnMain(() =>
+            {
+                var section = Shell.CurrentItem.Items.First(s => s.CurrentItem is IShellContentController c && c.GetOrCreateContent() is T);
+                Shell.CurrentItem.CurrentItem = section;
+            });
+            WaitFor(() => Screen.CurrentPage is T);
+            return (T)OnMain(() => Screen.CurrentPage);
+        }
+
+        public void Dispose()
+        {
+            OnMain(Activity.PerformPause);
+            OnMain(Activity.PerformStop);
+            OnMain(Activity.PerformDestroy);
+        }
+    }
+}

@@ -1,0 +1,51 @@
+using System;
+using System.IO;
+using System.Linq;
+
+namespace VoiceTools.Tests
+{
+    /// <summary>Test input: 16-bit PCM WAV files of voices and tones made here.</summary>
+    public static class Audio
+    {
+        /// <summary>A voice-like tone: the fundamental and two harmonics, or silence at frequency 0.</summary>
+        public static string Voice(double frequency, double seconds = 2, int rate = 44100, double level = 8000)
+        {
+            var path = Path.Combine(Path.GetTempPath(), $"voice-{frequency}-{seconds}-{rate}-{level}.wav");
+            var samples = Enumerable.Range(0, (int)(seconds * rate)).Select(i =>
+                (short)(level * (Math.Sin(2 * Math.PI * frequency * i / rate) + 0.5 * Math.Sin(4 * Math.PI * frequency * i / rate) + 0.3 * Math.Sin(6 * Math.PI * frequency * i / rate)))).ToArray();
+            Write(path, samples, rate);
+            return path;
+        }
+
+        public static void Write(string path, short[] samples, int rate)
+        {
+            using var writer = new BinaryWriter(File.Create(path));
+            writer.Write("RIFF"u8.ToArray());
+            writer.Write(36 + samples.Length * 2);
+            writer.Write("WAVEfmt "u8.ToArray());
+            writer.Write(16);
+            writer.Write((short)1);
+            writer.Write((short)1);
+            writer.Write(rate);
+            writer.Write(rate * 2);
+            writer.Write((short)2);
+            writer.Write((short)16);
+            writer.Write("data"u8.ToArray());
+            writer.Write(samples.Length * 2);
+            foreach (var sample in samples)
+            {
+                writer.Write(sample);
+            }
+        }
+
+        /// <summary>The samples of a 16-bit mono WAV file and its rate.</summary>
+        public static (short[] Samples, int Rate) Read(string path)
+        {
+            var bytes = File.ReadAllBytes(path);
+            var rate = BitConverter.ToInt32(bytes, 24);
+            var samples = new short[(bytes.Length - 44) / 2];
+            Buffer.BlockCopy(bytes, 44, samples, 0, samples.Length * 2);
+            return (samples, rate);
+        }
+    }
+}
