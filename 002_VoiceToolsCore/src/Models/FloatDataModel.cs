@@ -133,6 +133,7 @@ namespace VoiceTools.Core.Models
         {
             this.Length = 0;
             _startTime = DateTime.UtcNow;
+            _lastClearIndex = 0;
             for (int i = 0; i < RawDataLength; i++)
             {
                 RawData[i] = 0;

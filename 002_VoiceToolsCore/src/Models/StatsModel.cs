@@ -179,6 +179,8 @@ namespace VoiceTools.Core.Models
                 _sampleCount = 0;
                 _samplesPitchTotal = 0;
                 _samplesVolumeTotal = 0;
+                _volume_Environment_Total = 0;
+                _volume_Environment_Count = 0;
             }
 
             _volume_Environment_Mean = null;
