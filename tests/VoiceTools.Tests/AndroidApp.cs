@@ -45,7 +45,7 @@ namespace VoiceTools.Tests
             OnMain(app.Activity.PerformResume);
             if (waitForTabs)
             {
-                WaitFor(() => Screen.CurrentPage != null && Application.Current.MainPage is Shell);
+                WaitFor(() => Screen.CurrentPage?.Parent is ShellContent);
             }
             return app;
         }
@@ -85,6 +85,29 @@ namespace VoiceTools.Tests
             WaitFor(() => Screen.CurrentPage is T);
             return (T)OnMain(() => Screen.CurrentPage);
         }
+
+        /// <summary>The first element of type T below root, in tree order, that matches.</summary>
+        public static T Find<T>(Element root, Func<T, bool> match = null) where T : Element
+        {
+            foreach (var child in ((IElementController)root).LogicalChildren)
+            {
+                if (child is T found && (match == null || match(found)))
+                {
+                    return found;
+                }
+                var inner = Find(child, match);
+                if (inner != null)
+                {
+                    return inner;
+                }
+            }
+            return null;
+        }
+
+        /// <summary>What a touch on the view does: its first tap gesture.</summary>
+        public static void Tap(View view) => OnMain(() => ((TapGestureRecognizer)view.GestureRecognizers[0]).SendTapped(view));
+
+        public static void Click(Button button) => OnMain(() => ((IButtonController)button).SendClicked());
 
         public void Dispose()
         {

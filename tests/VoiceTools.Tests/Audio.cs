@@ -38,6 +38,19 @@ namespace VoiceTools.Tests
             }
         }
 
+        /// <summary>The power of one frequency in the samples (Goertzel).</summary>
+        public static double Power(short[] samples, int rate, double frequency)
+        {
+            double coefficient = 2 * Math.Cos(2 * Math.PI * frequency / rate), previous = 0, previous2 = 0;
+            foreach (var sample in samples)
+            {
+                var current = sample + coefficient * previous - previous2;
+                previous2 = previous;
+                previous = current;
+            }
+            return (previous2 * previous2 + previous * previous - coefficient * previous * previous2) / samples.Length;
+        }
+
         /// <summary>The samples of a 16-bit mono WAV file and its rate.</summary>
         public static (short[] Samples, int Rate) Read(string path)
         {
