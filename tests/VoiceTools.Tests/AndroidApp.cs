@@ -89,7 +89,8 @@ namespace VoiceTools.Tests
         /// <summary>The first element of type T below root, in tree order, that matches.</summary>
         public static T Find<T>(Element root, Func<T, bool> match = null) where T : Element
         {
-            foreach (var child in ((IElementController)root).LogicalChildren)
+            var children = root is TableView table ? table.Root.SelectMany(section => section).Cast<Element>() : ((IElementController)root).LogicalChildren;
+            foreach (var child in children)
             {
                 if (child is T found && (match == null || match(found)))
                 {

@@ -8,7 +8,7 @@ namespace VoiceTools.Core.Services
 {
     public class SettingsService : Interfaces.ISettingsService
     {
-        bool _audio_NoiseCancelation = false;
+        bool _audio_NoiseCancelation = Preferences.Get("Audio_NoiseCancelation", false);
 
         int _audio_RecordTimeInSeconds = Preferences.Get("Audio_RecordTimeInSeconds", 10);
         bool _audio_HighSampleRate = Preferences.Get("Audio_HighSampleRate",true);

@@ -23,6 +23,14 @@ namespace VoiceTools.Core.Views
             base.OnAppearing();
             ((SettingsViewModel)BindingContext).Appearing();
             ((App)Application.Current).CurrentPage = this;
+
+            // Once adverts are removed there is nothing left to buy or restore.
+            if (!((SettingsViewModel)BindingContext).Purchase_RemoveAds_Visible)
+            {
+                TopSection.Remove(RemoveAdverts_Button);
+                TopSection.Remove(Restore_Button);
+                TopSection.Remove(AdvertChoices_Button);
+            }
         }
 
         protected override void OnDisappearing()

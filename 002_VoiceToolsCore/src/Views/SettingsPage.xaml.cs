@@ -151,6 +151,11 @@ namespace VoiceTools.Core.Views
                 AudioSection_Bluetooth_OnBindingBase = ((IMarkupExtension<BindingBase>)AudioSection_Bluetooth_On).ProvideValue( null );
             AudioSection_Bluetooth.SetBinding( Xamarin.Forms.SwitchCell.OnProperty, AudioSection_Bluetooth_OnBindingBase );
             AudioSection.Add( AudioSection_Bluetooth );
+            var 
+                AudioSection_NoiseCancelling = new Xamarin.Forms.SwitchCell();
+            AudioSection_NoiseCancelling.SetValue( Xamarin.Forms.SwitchCell.TextProperty, VoiceTools.Core.Properties.Resources.Settings_UI_Audio_NoiseCancelling );
+            AudioSection_NoiseCancelling.SetBinding( Xamarin.Forms.SwitchCell.OnProperty, "Audio_NoiseCancelation" );
+            AudioSection.Add( AudioSection_NoiseCancelling );
             TableView.Root.Add( AudioSection );
             var 
                 PhrasesSection = new Xamarin.Forms.TableSection();
@@ -753,6 +758,16 @@ namespace VoiceTools.Core.Views
                 SpectrogramSection_ShowPitch_ValueBindingBase = ((IMarkupExtension<BindingBase>)SpectrogramSection_ShowPitch_Value).ProvideValue( null );
             SpectrogramSection_ShowPitch.SetBinding( Xamarin.Forms.SwitchCell.OnProperty, SpectrogramSection_ShowPitch_ValueBindingBase );
             SpectrogramSection.Add( SpectrogramSection_ShowPitch );
+            var 
+                SpectrogramSection_ShowR1 = new Xamarin.Forms.SwitchCell();
+            SpectrogramSection_ShowR1.SetValue( Xamarin.Forms.SwitchCell.TextProperty, VoiceTools.Core.Properties.Resources.Settings_UI_Spectrogram_ShowR1 );
+            SpectrogramSection_ShowR1.SetBinding( Xamarin.Forms.SwitchCell.OnProperty, "Spectrogram_ShowR1" );
+            SpectrogramSection.Add( SpectrogramSection_ShowR1 );
+            var 
+                SpectrogramSection_ShowR2 = new Xamarin.Forms.SwitchCell();
+            SpectrogramSection_ShowR2.SetValue( Xamarin.Forms.SwitchCell.TextProperty, VoiceTools.Core.Properties.Resources.Settings_UI_Spectrogram_ShowR2 );
+            SpectrogramSection_ShowR2.SetBinding( Xamarin.Forms.SwitchCell.OnProperty, "Spectrogram_ShowR2" );
+            SpectrogramSection.Add( SpectrogramSection_ShowR2 );
             TableView.Root.Add( SpectrogramSection );
             var 
                 ResetSection = new Xamarin.Forms.TableSection();
