@@ -1,4 +1,6 @@
 using System;
+using System.Collections;
+using System.Reflection;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -38,7 +40,13 @@ namespace VoiceTools.Tests
             Environment.SetEnvironmentVariable("ANDROID_SPEAKER_WAV", app.SpeakerWav);
             Screen.AnswerAlert = a => false;
             Looper.MainLooper.StartThread();
+            // A new process: no services yet, and the Droid classes' static state as first loaded.
             Ioc.Container = null;
+            var statics = typeof(MainActivity).Assembly.GetTypes().SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic));
+            foreach (var field in statics.Where(f => !f.IsLiteral && !f.IsInitOnly && (f.FieldType.IsValueType || typeof(IDictionary).IsAssignableFrom(f.FieldType))))
+            {
+                field.SetValue(null, Activator.CreateInstance(field.FieldType));
+            }
             app.Activity = new MainActivity();
             OnMain(() => app.Activity.PerformCreate(null));
             OnMain(app.Activity.PerformStart);
@@ -109,6 +117,23 @@ namespace VoiceTools.Tests
         public static void Tap(View view) => OnMain(() => ((TapGestureRecognizer)view.GestureRecognizers[0]).SendTapped(view));
 
         public static void Click(Button button) => OnMain(() => ((IButtonController)button).SendClicked());
+
+        /// <summary>What the app writes to standard output (its log) while the action runs.</summary>
+        public static string Log(Action action)
+        {
+            var console = Console.Out;
+            var log = new StringWriter();
+            Console.SetOut(TextWriter.Synchronized(log));
+            try
+            {
+                action();
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            return log.ToString();
+        }
 
         public void Dispose()
         {

@@ -160,7 +160,7 @@ namespace Xamarin.Forms.Platform.Android
         public const int Width = 360;
         public const int Height = 640;
 
-        private static readonly ConditionalWeakTable<Element, object> _attached = new ConditionalWeakTable<Element, object>();
+        private static readonly ConditionalWeakTable<Element, AView> _attached = new ConditionalWeakTable<Element, AView>();
         private static readonly PropertyInfo _isPlatformEnabled = typeof(VisualElement).GetProperty("IsPlatformEnabled", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
         private static List<Page> _shown = new List<Page>();
         private static Application _application;
@@ -175,6 +175,9 @@ namespace Xamarin.Forms.Platform.Android
 
         /// <summary>The titles of the alerts shown so far.</summary>
         public static List<string> Alerts { get; } = new List<string>();
+
+        /// <summary>The renderer created for the element, as Platform.GetRenderer gives it on Android.</summary>
+        public static ViewRenderer GetRenderer(VisualElement element) => _attached.TryGetValue(element, out var native) ? native as ViewRenderer : null;
 
         /// <summary>The page the user sees, innermost.</summary>
         public static Page CurrentPage => _shown.LastOrDefault();
@@ -245,17 +248,18 @@ namespace Xamarin.Forms.Platform.Android
             }
         }
 
-        private static void Collect(Page page, List<Page> chain)
+        private static void Collect(Page page, List<Page> chain, bool root = true)
         {
             if (page == null)
             {
                 return;
             }
             chain.Add(page);
-            var modal = page.Navigation.ModalStack.LastOrDefault();
+            // The modal stack is the app's: a modal page covers everything below it.
+            var modal = root ? page.Navigation.ModalStack.LastOrDefault() : null;
             if (modal != null)
             {
-                Collect(modal, chain);
+                Collect(modal, chain, false);
                 return;
             }
             switch (page)
@@ -264,17 +268,17 @@ namespace Xamarin.Forms.Platform.Android
                     var section = shell.CurrentItem?.CurrentItem;
                     if (section?.CurrentItem != null)
                     {
-                        Collect(section.Stack.Count > 1 ? section.Stack.Last() : ((IShellContentController)section.CurrentItem).GetOrCreateContent(), chain);
+                        Collect(section.Stack.Count > 1 ? section.Stack.Last() : ((IShellContentController)section.CurrentItem).GetOrCreateContent(), chain, false);
                     }
                     break;
                 case NavigationPage navigation:
-                    Collect(navigation.CurrentPage, chain);
+                    Collect(navigation.CurrentPage, chain, false);
                     break;
                 case FlyoutPage flyout:
-                    Collect(flyout.Detail, chain);
+                    Collect(flyout.Detail, chain, false);
                     break;
                 case MultiPage<Page> tabs:
-                    Collect(tabs.CurrentPage, chain);
+                    Collect(tabs.CurrentPage, chain, false);
                     break;
             }
         }
@@ -284,7 +288,6 @@ namespace Xamarin.Forms.Platform.Android
         {
             if (!_attached.TryGetValue(element, out _))
             {
-                _attached.Add(element, null);
                 if (element is VisualElement visual)
                 {
                     _isPlatformEnabled.SetValue(visual, true);
@@ -297,6 +300,7 @@ namespace Xamarin.Forms.Platform.Android
                     renderer.SetElement(view);
                     native = renderer;
                 }
+                _attached.Add(element, native);
                 element.EffectControlProvider = new EffectControlProvider(native);
             }
             foreach (var child in ((IElementController)element).LogicalChildren.ToList())
