@@ -17,6 +17,27 @@ namespace VoiceTools.Tests
             return path;
         }
 
+        /// <summary>A vowel: a 120 Hz pulse train through two resonances (formants) at f1 and f2.</summary>
+        public static string Vowel(double f1, double f2, double seconds = 2, int rate = 44100)
+        {
+            var path = Path.Combine(Path.GetTempPath(), $"vowel-{f1}-{f2}-{rate}.wav");
+            var signal = Enumerable.Range(0, (int)(seconds * rate)).Select(i => i % (rate / 120) == 0 ? 1.0 : 0.0).ToArray();
+            foreach (var formant in new[] { f1, f2 })
+            {
+                double r = Math.Exp(-Math.PI * 80 / rate), c = 2 * r * Math.Cos(2 * Math.PI * formant / rate), y1 = 0, y2 = 0;
+                for (int i = 0; i < signal.Length; i++)
+                {
+                    var y = signal[i] + c * y1 - r * r * y2;
+                    y2 = y1;
+                    y1 = y;
+                    signal[i] = y;
+                }
+            }
+            var peak = signal.Max(Math.Abs);
+            Write(path, signal.Select(v => (short)(v / peak * 12000)).ToArray(), rate);
+            return path;
+        }
+
         public static void Write(string path, short[] samples, int rate)
         {
             using var writer = new BinaryWriter(File.Create(path));

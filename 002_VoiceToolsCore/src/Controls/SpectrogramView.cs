@@ -8,7 +8,7 @@ namespace VoiceTools.Core.Controls
     /// Live spectrum over time. Its colour schemes and frequency scales are chosen in Settings.
     /// </summary>
     [Preserve(AllMembers = true)]
-    public class SpectrogramView : ChartBaseView
+    public partial class SpectrogramView : ChartBaseView
     {
         /// <summary>
         /// Stored as ints; 0 is the default that Reset picks.

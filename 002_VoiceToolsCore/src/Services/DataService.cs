@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using VoiceTools.Core.Models;
@@ -213,6 +214,15 @@ namespace VoiceTools.Core.Services
 
                     }
 
+                    if (Calculate_Resonance && _audioBuffer.Length > _audioFunctions.CommonData.DataSize * _audioFunctions.LowPitchReductionFactor)
+                    {
+                        // Resonances of the latest 20 ms, at the low-pitch sample rate.
+                        _audioFunctions.LoadDataLowPitchMode(_audioBuffer);
+                        var formants = AudioFunctions.Formant.Formants.Calculate(_audioFunctions.CommonData.Data.Skip(WINDOWSIZE - AudioFunctions.Formant.Formants.DataLength(_sampleRateLowPitch)).ToArray(), _sampleRateLowPitch);
+                        if (formants.F1 != null) SnapShots_R1.AddSample(timeNow, (float)formants.F1);
+                        if (formants.F2 != null) SnapShots_R2.AddSample(timeNow, (float)formants.F2);
+                    }
+
                     if (Calculate_Spectrum && _audioBuffer.Length > _audioFunctions.CommonData.DataSize * _audioFunctions.LowPitchReductionFactor) //Check we have sufficient data to calculate the spectrum
                     {
                         //Calculate the spectrum, get rid of old spots off, update the CommonData and create a snapshot to hold the data
@@ -225,7 +235,10 @@ namespace VoiceTools.Core.Services
                         // With a 10 second record time, snapshots older than 12 seconds are
                         // dropped.
                         var cutoffTime = timeNow.Subtract(new TimeSpan(0, 0, RecordTimeInSeconds + 2));
-                        SnapShots_Spectrogram.Clear(m => m.TimeStamp < cutoffTime); //Get rid of old snapshots
+                        lock (SnapShots_Spectrogram)
+                        {
+                            SnapShots_Spectrogram.Clear(m => m.TimeStamp < cutoffTime); //Get rid of old snapshots
+                        }
 
                         // CreateNew can hand back a snapshot that already has Data; that array is
                         // kept only when its length matches _spectrum_Count.
@@ -241,7 +254,10 @@ namespace VoiceTools.Core.Services
                         // Magnitudes are written into the snapshot's own array.
                         _audioFunctions.CalculateMagnitudes(true, ref mag);
 
-                        SnapShots_Spectrogram.AddLast(newSnapShot);
+                        lock (SnapShots_Spectrogram)
+                        {
+                            SnapShots_Spectrogram.AddLast(newSnapShot);
+                        }
 
                         times += $"spectrum Time: {si.ElapsedMilliseconds}ms {si.ElapsedTicks}ticks";
                         si.Restart();

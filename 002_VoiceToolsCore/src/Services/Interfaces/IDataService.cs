@@ -12,6 +12,10 @@ namespace VoiceTools.Core.Services.Interfaces
         HarmonicData SnapShots_Harmonics { get; }
         FloatDataModel SnapShots_Pitch { get; }
         FloatDataModel SnapShots_Volume { get; }
+        FloatDataModel SnapShots_R1 { get; }
+        FloatDataModel SnapShots_R2 { get; }
+        ReclycedLinkedList<SnapShot_Spectrogram> SnapShots_Spectrogram { get; }
+        double SampleRateLowPitch { get; }
         bool Calculate_Pitch { get; set; }
         bool Calculate_Spectrum { get; set; }
         bool Calculate_Resonance { get; set; }

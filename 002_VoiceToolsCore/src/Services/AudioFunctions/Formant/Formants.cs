@@ -271,7 +271,8 @@ namespace VoiceTools.Core.Services.AudioFunctions.Formant
 
         static Complex[] FindRoots(double[] coefficients)
         {
-            return MathNet.Numerics.FindRoots.Polynomial(coefficients);
+            // The polynomial z^n + a1 z^(n-1) + ... + an, with its coefficients in ascending order.
+            return MathNet.Numerics.FindRoots.Polynomial(Enumerable.Reverse(coefficients).Concat(new[] { 1.0 }).ToArray());
         }
 
         static FormantData[] FindFormants_Filtered(Complex[] roots, double sampleRate)
@@ -308,7 +309,7 @@ namespace VoiceTools.Core.Services.AudioFunctions.Formant
 
             double epsylon = 100 * 2 * Math.PI / sampleRate;
 
-            foreach (var root in roots)
+            foreach (var root in roots.OrderBy(r => r.Phase)) // lowest frequency first
             {
                 if (root.Imaginary < 0) continue;
 
