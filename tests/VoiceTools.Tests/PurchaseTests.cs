@@ -88,7 +88,7 @@ namespace VoiceTools.Tests
             var prompt = (PurchasePromptViewModel)Screen.CurrentPage.BindingContext;
             Assert.Contains("$1.99", prompt.LifeTimeButtonText);
 
-            AndroidApp.OnMain(() => prompt.Command_ShowAdsPersonalised.Execute(null));
+            AndroidApp.OnMain(() => prompt.Command_ShowAds.Execute(null));
             AndroidApp.WaitFor(() => Screen.CurrentPage is SettingsPage);
             Assert.True(Preferences.Get(PurchaseService.SETTING_ADMOB_PERSONALISED, false));
 

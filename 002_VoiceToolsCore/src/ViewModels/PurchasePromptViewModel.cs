@@ -43,7 +43,8 @@ namespace VoiceTools.Core.ViewModels
             await _purchaseService.RemoveAdverts_PurchaseAsync();
         });
 
-        public Command Command_ShowAds => new Command(async () => await ChooseAdsAsync(false));
+        // Outside the EU, accepted adverts are served personalised.
+        public Command Command_ShowAds => new Command(async () => await ChooseAdsAsync(true));
 
         public Command Command_ShowAdsPersonalised => new Command(async () => await ChooseAdsAsync(true));
 

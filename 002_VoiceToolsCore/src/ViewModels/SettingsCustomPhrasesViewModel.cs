@@ -17,7 +17,6 @@ namespace VoiceTools.Core.ViewModels
             set
             {
                 _settingsService.Phrases_CustomPhrases = value;
-                Ioc.Resolve<IPhraseService>().Reset();
                 RaisePropertyChanged();
             }
         }
