@@ -118,8 +118,8 @@ namespace VoiceTools.Tests
 
         public static void Click(Button button) => OnMain(() => ((IButtonController)button).SendClicked());
 
-        /// <summary>What the app writes to standard output (its log) while the action runs.</summary>
-        public static string Log(Action action)
+        /// <summary>What the app writes to standard output (its log) while the action runs, until it says what is awaited.</summary>
+        public static string Log(Action action, Func<string, bool> until = null)
         {
             var console = Console.Out;
             var log = new StringWriter();
@@ -127,6 +127,10 @@ namespace VoiceTools.Tests
             try
             {
                 action();
+                if (until != null)
+                {
+                    WaitFor(() => until(log.ToString()));
+                }
             }
             finally
             {

@@ -68,8 +68,7 @@ namespace VoiceTools.Tests
             var log = AndroidApp.Log(() =>
             {
                 AndroidApp.OnMain(() => settings.Purchase_RemoveAdverts_Command.Execute(null));
-                Thread.Sleep(500);
-            });
+            }, text => text.Contains("was not paid"));
             Assert.Contains("purchase of remove_adverts was not paid", log);
             Assert.False(Ioc.Resolve<IPurchaseService>().RemoveAdverts);
             Assert.DoesNotContain(Resources.Purchase_Success_Title, Screen.Alerts);

@@ -40,13 +40,14 @@ namespace VoiceTools.Tests
             }
 
             Screen.Alerts.Clear();
+            AndroidApp second = null;
             log = AndroidApp.Log(() =>
             {
-                using var app = AndroidApp.Start(Audio.Voice(220), Prepare(ReviewService.THRESHOLD_EVENTCOUNT, 8), waitForTabs: false);
+                second = AndroidApp.Start(Audio.Voice(220), Prepare(ReviewService.THRESHOLD_EVENTCOUNT, 8), waitForTabs: false);
                 Screen.AnswerAlert = a => true;
                 AndroidApp.WaitFor(() => evenDay ? Screen.Alerts.Contains(Resources.Review_Prompt_Title) : Screen.CurrentPage is PurchasePromptPage);
-                Thread.Sleep(300);
-            });
+            }, text => !evenDay || text.Contains("Store: review page of"));
+            second.Dispose();
             Assert.Equal(evenDay, log.Contains("Store: review page of " + ReviewService.APP_ID_ANDROID));
             Assert.Equal(evenDay, Screen.Alerts.Contains(Resources.Review_Prompt_Title));
         }
@@ -59,8 +60,7 @@ namespace VoiceTools.Tests
             var log = AndroidApp.Log(() =>
             {
                 AndroidApp.OnMain(() => settings.RateApp_Command.Execute(null));
-                Thread.Sleep(200);
-            });
+            }, text => text.Contains("Store: review page of"));
             Assert.Contains("Store: review page of " + ReviewService.APP_ID_ANDROID, log);
 
             AndroidApp.OnMain(() => settings.EmailUs_Command.Execute(null));
