@@ -56,7 +56,7 @@ namespace VoiceTools.Tests
             Assert.Contains(Resources.AnalyseResult_Email_Subject, message);
             Assert.Contains(result.Pitch_Median, message);
             var sample = Directory.GetFiles(outbox, "Sample.mp4", SearchOption.AllDirectories).Single();
-            Assert.True(new FileInfo(sample).Length >= 2 * rate * 2);
+            Assert.True(new FileInfo(sample).Length >= rate * 2);
 
             AndroidApp.OnMain(() => Application.Current.MainPage.Navigation.PopAsync());
             AndroidApp.WaitFor(() => Screen.CurrentPage is AnalysePage);

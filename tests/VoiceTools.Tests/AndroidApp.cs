@@ -38,7 +38,6 @@ namespace VoiceTools.Tests
             Environment.SetEnvironmentVariable("ANDROID_DATA_DIR", app.DataDir);
             Environment.SetEnvironmentVariable("ANDROID_MIC_WAV", micWav);
             Environment.SetEnvironmentVariable("ANDROID_SPEAKER_WAV", app.SpeakerWav);
-            Screen.AnswerAlert = a => false;
             Looper.MainLooper.StartThread();
             // A new process: no services yet, and the Droid classes' static state as first loaded.
             Ioc.Container = null;
@@ -74,7 +73,7 @@ namespace VoiceTools.Tests
             {
                 if (clock.ElapsedMilliseconds > timeoutMs)
                 {
-                    throw new TimeoutException("The app did not get there in time");
+                    throw new TimeoutException($"The app did not get there in time: {Screen.CurrentPage} on screen, alerts [{string.Join(", ", Screen.Alerts)}]");
                 }
                 Thread.Sleep(50);
             }
@@ -144,6 +143,7 @@ namespace VoiceTools.Tests
             OnMain(Activity.PerformPause);
             OnMain(Activity.PerformStop);
             OnMain(Activity.PerformDestroy);
+            Screen.AnswerAlert = a => false;
         }
     }
 }

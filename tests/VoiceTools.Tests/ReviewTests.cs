@@ -30,7 +30,6 @@ namespace VoiceTools.Tests
         public void StartAsksForAReviewOnEvenDaysAndOffersThePurchaseOnOddDaysOnceTheirThresholdsAreMet()
         {
             var evenDay = DateTime.UtcNow.DayOfYear % 2 == 0;
-            Screen.AnswerAlert = a => true;
             string log;
             using (var app = AndroidApp.Start(Audio.Voice(220), Prepare(ReviewService.THRESHOLD_EVENTCOUNT - 1, 3)))
             {
@@ -41,10 +40,10 @@ namespace VoiceTools.Tests
 
             Screen.Alerts.Clear();
             AndroidApp second = null;
+            Screen.AnswerAlert = a => true;
             log = AndroidApp.Log(() =>
             {
                 second = AndroidApp.Start(Audio.Voice(220), Prepare(ReviewService.THRESHOLD_EVENTCOUNT, 8), waitForTabs: false);
-                Screen.AnswerAlert = a => true;
                 AndroidApp.WaitFor(() => evenDay ? Screen.Alerts.Contains(Resources.Review_Prompt_Title) : Screen.CurrentPage is PurchasePromptPage);
             }, text => !evenDay || text.Contains("Store: review page of"));
             second.Dispose();
