@@ -25,11 +25,8 @@ namespace Xamarin.Forms
     {
         public static bool IsInitialized { get; private set; }
 
-        public static Android.Content.Context Context { get; private set; }
-
         public static void Init(Android.Content.Context activity, Bundle bundle)
         {
-            Context = activity;
             if (IsInitialized)
             {
                 return;

@@ -46,9 +46,6 @@ namespace SkiaSharp.Views.Forms
 
     public class SKTouchEventArgs : EventArgs
     {
-        public SKPoint Location { get; set; }
-
-        public bool Handled { get; set; }
     }
 
     public static class Extensions
@@ -76,8 +73,6 @@ namespace SkiaSharp.Views.Forms
             }
             Looper.MainLooper.Post(Paint);
         }
-
-        internal void Touch(SKTouchEventArgs e) => OnTouch(e);
 
         protected virtual void OnTouch(SKTouchEventArgs e)
         {
