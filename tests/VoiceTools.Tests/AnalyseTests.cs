@@ -32,7 +32,6 @@ namespace VoiceTools.Tests
         public void RecordingIsAnalysedShownPlayedAndEmailed()
         {
             using var app = AndroidApp.Start(Audio.Voice(220));
-            Screen.Alerts.Clear();
             var result = RecordAndAnalyse(app, 2500);
 
             Assert.NotNull(result);
@@ -88,7 +87,6 @@ namespace VoiceTools.Tests
         public void SilenceGivesTheCouldNotAnalyseAlertAndNoResult()
         {
             using var app = AndroidApp.Start();
-            Screen.Alerts.Clear();
             Assert.Null(RecordAndAnalyse(app, 1000));
             Assert.Equal("Could Not Analyse", Screen.Alerts.Single());
         }

@@ -39,8 +39,15 @@ namespace VoiceTools.Tests
             Environment.SetEnvironmentVariable("ANDROID_MIC_WAV", micWav);
             Environment.SetEnvironmentVariable("ANDROID_SPEAKER_WAV", app.SpeakerWav);
             Looper.MainLooper.StartThread();
-            // A new process: no services yet, and the Droid classes' static state as first loaded.
+            // A new process: no services or dependencies yet, no alerts shown, and the Droid classes'
+            // static state as first loaded.
             Ioc.Container = null;
+            var dependencies = (IDictionary)typeof(DependencyService).GetField("DependencyImplementations", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            foreach (var dependency in dependencies.Values)
+            {
+                dependency?.GetType().GetProperty("GlobalInstance").SetValue(dependency, null);
+            }
+            Screen.Alerts.Clear();
             var statics = typeof(MainActivity).Assembly.GetTypes().SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic));
             foreach (var field in statics.Where(f => !f.IsLiteral && !f.IsInitOnly && (f.FieldType.IsValueType || typeof(IDictionary).IsAssignableFrom(f.FieldType))))
             {

@@ -38,25 +38,30 @@ namespace VoiceTools.Tests
             return path;
         }
 
+        /// <summary>Writes the whole file beside the old one, then puts it in its place, so an app still reading the old one never gets half a file.</summary>
         public static void Write(string path, short[] samples, int rate)
         {
-            using var writer = new BinaryWriter(File.Create(path));
-            writer.Write("RIFF"u8.ToArray());
-            writer.Write(36 + samples.Length * 2);
-            writer.Write("WAVEfmt "u8.ToArray());
-            writer.Write(16);
-            writer.Write((short)1);
-            writer.Write((short)1);
-            writer.Write(rate);
-            writer.Write(rate * 2);
-            writer.Write((short)2);
-            writer.Write((short)16);
-            writer.Write("data"u8.ToArray());
-            writer.Write(samples.Length * 2);
-            foreach (var sample in samples)
+            var temporary = path + "." + Guid.NewGuid().ToString("N");
+            using (var writer = new BinaryWriter(File.Create(temporary)))
             {
-                writer.Write(sample);
+                writer.Write("RIFF"u8.ToArray());
+                writer.Write(36 + samples.Length * 2);
+                writer.Write("WAVEfmt "u8.ToArray());
+                writer.Write(16);
+                writer.Write((short)1);
+                writer.Write((short)1);
+                writer.Write(rate);
+                writer.Write(rate * 2);
+                writer.Write((short)2);
+                writer.Write((short)16);
+                writer.Write("data"u8.ToArray());
+                writer.Write(samples.Length * 2);
+                foreach (var sample in samples)
+                {
+                    writer.Write(sample);
+                }
             }
+            File.Move(temporary, path, true);
         }
 
         /// <summary>The power of one frequency in the samples (Goertzel).</summary>

@@ -97,6 +97,14 @@ namespace VoiceTools.Tests
             var (played, rate) = Audio.Read(app.SpeakerWav);
             Assert.InRange(played.Length, rate / 2, rate * 3);
             Assert.True(Audio.Power(played, rate, 220) > 20 * Audio.Power(played, rate, 300));
+
+            // A replay cut short by a tab that stops the live data leaves it stopped.
+            Thread.Sleep(500);
+            AndroidApp.Tap(replay);
+            AndroidApp.WaitFor(() => data.Status == DataService.DataAnalyseStatusEnum.Replaying);
+            AndroidApp.SelectTab<AnalysePage>();
+            Thread.Sleep(500);
+            Assert.Equal(DataService.DataAnalyseStatusEnum.None, data.Status);
         }
 
         [Fact]

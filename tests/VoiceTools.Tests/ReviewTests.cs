@@ -38,7 +38,6 @@ namespace VoiceTools.Tests
                 Assert.IsType<PitchPage>(Screen.CurrentPage);
             }
 
-            Screen.Alerts.Clear();
             AndroidApp second = null;
             Screen.AnswerAlert = a => true;
             log = AndroidApp.Log(() =>

@@ -617,8 +617,8 @@ namespace VoiceTools.Core.Services
 
                         await _audioManager.PlayAsync(data);
 
-                        //Start our listening again, if we haven't been already switched by the generation of a new tone.
-                        if (Status != DataAnalyseStatusEnum.Switching)
+                        //Start our listening again, if we haven't been already switched by the generation of a new tone or stopped.
+                        if (Status == DataAnalyseStatusEnum.Replaying)
                         {
                             await Start();
                         }
