@@ -54,6 +54,7 @@ namespace VoiceTools.Tests
             var message = File.ReadAllText(Directory.GetFiles(outbox, "message.txt", SearchOption.AllDirectories)[0]);
             Assert.Contains(Resources.AnalyseResult_Email_Subject, message);
             Assert.Contains(result.Pitch_Median, message);
+            Assert.DoesNotContain("{", message);
             var sample = Directory.GetFiles(outbox, "Sample.mp4", SearchOption.AllDirectories).Single();
             Assert.True(new FileInfo(sample).Length >= rate * 2);
 

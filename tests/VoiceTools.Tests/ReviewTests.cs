@@ -48,6 +48,7 @@ namespace VoiceTools.Tests
             second.Dispose();
             Assert.Equal(evenDay, log.Contains("Store: review page of " + ReviewService.APP_ID_ANDROID));
             Assert.Equal(evenDay, Screen.Alerts.Contains(Resources.Review_Prompt_Title));
+            Assert.Equal(evenDay, log.Contains($"Alert: {Resources.Review_Prompt_Title} | To support the app, we politely ask you to rate or review Voice Tools if you feel it is useful. ["));
         }
 
         [Fact]
