@@ -62,12 +62,14 @@ namespace VoiceTools.Tests
             }, text => text.Contains("Store: review page of"));
             Assert.Contains("Store: review page of " + ReviewService.APP_ID_ANDROID, log);
 
+            AndroidApp.OnMain(() => settings.Purchase_RemoveAdverts_Command.Execute(null));
             AndroidApp.OnMain(() => settings.EmailUs_Command.Execute(null));
             var outbox = Path.Combine(app.DataDir, "outbox");
             AndroidApp.WaitFor(() => Directory.Exists(outbox) && Directory.GetFiles(outbox, "message.txt", SearchOption.AllDirectories).Any());
             var message = File.ReadAllText(Directory.GetFiles(outbox, "message.txt", SearchOption.AllDirectories).Single());
             Assert.Contains("App Version: 1.0", message);
             Assert.Contains("Device Platform: Android", message);
+            Assert.Contains("Diagnostics-Purchase: 012 NULL", message);
         }
     }
 }

@@ -417,6 +417,7 @@ namespace VoiceTools.Core.Services
             {
                 //disconnect from billing service
                 await billing.DisconnectAsync();
+                Preferences.Set("Diagnostics_Purchase", diagnosics);
             }
         }
 
