@@ -42,25 +42,24 @@ namespace VoiceTools.Tests
         public static void Write(string path, short[] samples, int rate)
         {
             var temporary = path + "." + Guid.NewGuid().ToString("N");
-            using (var writer = new BinaryWriter(File.Create(temporary)))
+            using var writer = new BinaryWriter(File.Create(temporary));
+            writer.Write("RIFF"u8.ToArray());
+            writer.Write(36 + samples.Length * 2);
+            writer.Write("WAVEfmt "u8.ToArray());
+            writer.Write(16);
+            writer.Write((short)1);
+            writer.Write((short)1);
+            writer.Write(rate);
+            writer.Write(rate * 2);
+            writer.Write((short)2);
+            writer.Write((short)16);
+            writer.Write("data"u8.ToArray());
+            writer.Write(samples.Length * 2);
+            foreach (var sample in samples)
             {
-                writer.Write("RIFF"u8.ToArray());
-                writer.Write(36 + samples.Length * 2);
-                writer.Write("WAVEfmt "u8.ToArray());
-                writer.Write(16);
-                writer.Write((short)1);
-                writer.Write((short)1);
-                writer.Write(rate);
-                writer.Write(rate * 2);
-                writer.Write((short)2);
-                writer.Write((short)16);
-                writer.Write("data"u8.ToArray());
-                writer.Write(samples.Length * 2);
-                foreach (var sample in samples)
-                {
-                    writer.Write(sample);
-                }
+                writer.Write(sample);
             }
+            writer.Dispose();
             File.Move(temporary, path, true);
         }
 
