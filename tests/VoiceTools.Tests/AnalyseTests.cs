@@ -56,7 +56,7 @@ namespace VoiceTools.Tests
             Assert.Contains(result.Pitch_Median, message);
             Assert.DoesNotContain("{", message);
             var sample = Directory.GetFiles(outbox, "Sample.mp4", SearchOption.AllDirectories).Single();
-            Assert.True(new FileInfo(sample).Length >= rate * 2);
+            Assert.Equal(result.Model.AudioData.Length * 2, new FileInfo(sample).Length);
 
             AndroidApp.OnMain(() => Application.Current.MainPage.Navigation.PopAsync());
             AndroidApp.WaitFor(() => Screen.CurrentPage is AnalysePage);

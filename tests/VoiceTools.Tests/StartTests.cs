@@ -66,6 +66,21 @@ namespace VoiceTools.Tests
             AndroidApp.OnMain(app.Activity.PerformResume);
             AndroidApp.WaitFor(() => data.Status == DataService.DataAnalyseStatusEnum.Listening);
 
+            // A microphone that cannot start on one resume works again on the next.
+            var wav = Environment.GetEnvironmentVariable("ANDROID_MIC_WAV");
+            AndroidApp.OnMain(app.Activity.PerformPause);
+            AndroidApp.OnMain(app.Activity.PerformStop);
+            Environment.SetEnvironmentVariable("ANDROID_MIC_WAV", wav + ".missing");
+            AndroidApp.OnMain(app.Activity.PerformStart);
+            AndroidApp.OnMain(app.Activity.PerformResume);
+            AndroidApp.WaitFor(() => data.Status == DataService.DataAnalyseStatusEnum.Failed);
+            AndroidApp.OnMain(app.Activity.PerformPause);
+            AndroidApp.OnMain(app.Activity.PerformStop);
+            Environment.SetEnvironmentVariable("ANDROID_MIC_WAV", wav);
+            AndroidApp.OnMain(app.Activity.PerformStart);
+            AndroidApp.OnMain(app.Activity.PerformResume);
+            AndroidApp.WaitFor(() => data.Status == DataService.DataAnalyseStatusEnum.Listening);
+
             app.Dispose();
             AndroidApp.OnMain(app.Activity.PerformDestroy);
             Assert.False(device.SpeakerphoneOn);

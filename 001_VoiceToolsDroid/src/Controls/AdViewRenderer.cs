@@ -247,10 +247,11 @@ namespace VoiceTools.Droid.Controls
             // there.
             MainThread.InvokeOnMainThreadAsync(() =>
             {
-                // Pauses the AdMob view before it is replaced.
+                // Pauses and destroys the AdMob view before it is replaced.
                 if (Control is Android.Gms.Ads.AdView)
                 {
                     (Control as Android.Gms.Ads.AdView).Pause();
+                    (Control as Android.Gms.Ads.AdView).Destroy();
                 }
 
                 var textView = new Android.Widget.TextView(MainActivity.Context);

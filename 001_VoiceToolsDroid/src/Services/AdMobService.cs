@@ -64,7 +64,8 @@ namespace VoiceTools.Droid.Services
                     var request = builder.Build();
 
                     var callBack = new CustomInterstitialAdLoadCallback(name);
-                    _interstitialAds.Add(name, null);
+                    // Checked again here, as another load for the same name may have got in first.
+                    if (!_interstitialAds.TryAdd(name, null)) return;
 
                     Android.Gms.Ads.Hack.InterstitialAd.Load(Android.App.Application.Context, adUnitID_Android, request, new CustomInterstitialAdLoadCallback(name));
                 });

@@ -43,15 +43,17 @@ namespace VoiceTools.Droid.Services
             using var muxer = new MediaMuxer(filename, MuxerOutputType.Mpeg4);
             int outIndex = 0;
             int position = 0;
+            bool endOfStream = false;
 
-            while (position < rawBytes.Length)
+            // After the last input is queued, the encoder is drained until its end of stream.
+            while (position < rawBytes.Length || !endOfStream)
             {
                 if(cancellationToken.IsCancellationRequested)
                 {
                     throw new TaskCanceledException();
                 }
 
-                int inIndex = encoder.DequeueInputBuffer(timeoutUs);
+                int inIndex = position < rawBytes.Length ? encoder.DequeueInputBuffer(timeoutUs) : -1;
                 if (inIndex >= 0)
                 {
                     ByteBuffer buffer;
@@ -88,6 +90,7 @@ namespace VoiceTools.Droid.Services
                         encodedData.Limit(info.Offset + info.Size);
                         muxer.WriteSampleData(outIndex, encodedData, info);
                         encoder.ReleaseOutputBuffer(outputBufferId, false);
+                        endOfStream = (info.Flags & MediaCodecBufferFlags.EndOfStream) != 0;
                     }
                     else if (outputBufferId == (int)MediaCodecInfoState.OutputFormatChanged)
                     {
@@ -458,44 +461,55 @@ namespace VoiceTools.Droid.Services
             await StopAsync();
 
             await _audioRecordLock.WaitAsync();
-            var audioRecord = new AudioRecord(
-                            _audioSource,
-                            Frequency.Value,
-                            StereoRecord ? ChannelIn.Stereo : ChannelIn.Mono,
-                            Android.Media.Encoding.Pcm16bit,
-                            65536);
-
+            AudioRecord audioRecord;
             Android.Media.Audiofx.NoiseSuppressor noiseCancelation = null;
+            Android.Media.Audiofx.AutomaticGainControl control = null;
             try
             {
-                if (HardwareNoiseCancellation)
+                audioRecord = new AudioRecord(
+                                _audioSource,
+                                Frequency.Value,
+                                StereoRecord ? ChannelIn.Stereo : ChannelIn.Mono,
+                                Android.Media.Encoding.Pcm16bit,
+                                65536);
+
+                try
                 {
-                    noiseCancelation = Android.Media.Audiofx.NoiseSuppressor.Create(audioRecord.AudioSessionId);
-                    noiseCancelation.SetEnabled(true);
+                    if (HardwareNoiseCancellation)
+                    {
+                        noiseCancelation = Android.Media.Audiofx.NoiseSuppressor.Create(audioRecord.AudioSessionId);
+                        noiseCancelation.SetEnabled(true);
+                    }
                 }
-            }
-            catch (Exception ex)
-            {
-                AnalyticsService.TrackErrorInternal(ex);
-            }
-            try
-            {
-                if (Android.Media.Audiofx.AutomaticGainControl.IsAvailable)
+                catch (Exception ex)
                 {
-                    var control = Android.Media.Audiofx.AutomaticGainControl.Create(audioRecord.AudioSessionId);
-                    if (control.Enabled) control.SetEnabled(false);
+                    AnalyticsService.TrackErrorInternal(ex);
+                }
+                try
+                {
+                    if (Android.Media.Audiofx.AutomaticGainControl.IsAvailable)
+                    {
+                        control = Android.Media.Audiofx.AutomaticGainControl.Create(audioRecord.AudioSessionId);
+                        if (control.Enabled) control.SetEnabled(false);
+                    }
+                }
+                catch
+                {
+
+                }
+
+                lock (this)
+                {
+                    _audioRecord = audioRecord;
+                    audioRecord.Stop();
+                    audioRecord.StartRecording();
                 }
             }
             catch
             {
-
-            }
-
-            lock (this)
-            {
-                _audioRecord = audioRecord;
-                audioRecord.Stop();
-                audioRecord.StartRecording();
+                // Nothing records, so the lock is not kept for a recording.
+                _audioRecordLock.Release();
+                throw;
             }
 
             //capture data until asked to stop
@@ -521,6 +535,7 @@ namespace VoiceTools.Droid.Services
                     }
 
                     noiseCancelation?.Dispose();
+                    control?.Dispose();
                 }
                 catch (Exception ex)
                 {

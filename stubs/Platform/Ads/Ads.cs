@@ -88,6 +88,8 @@ namespace Android.Gms.Ads
         }
 
         public void Pause() => Paused = true;
+
+        public void Destroy() => AdListener = null;
     }
 }
 

@@ -1,5 +1,5 @@
 // Stand-in for Android's MediaCodec and MediaMuxer (Android.Media) and java.nio.ByteBuffer: a
-// pass-through codec, and a muxer that writes the samples it is given into the target file, so
+// pass-through codec whose output, as an encoder's, trails its input by a poll, and a muxer that writes the samples it is given into the target file, so
 // an exported recording can be checked.
 using System;
 using System.Collections.Generic;
@@ -81,6 +81,7 @@ namespace Android.Media
         private const int BufferSize = 8192;
         private readonly Java.Nio.ByteBuffer _input = new Java.Nio.ByteBuffer(BufferSize);
         private readonly Queue<(int Index, Java.Nio.ByteBuffer Data, int Size, long Time, MediaCodecBufferFlags Flags)> _output = new Queue<(int, Java.Nio.ByteBuffer, int, long, MediaCodecBufferFlags)>();
+        private readonly Queue<(int Index, Java.Nio.ByteBuffer Data, int Size, long Time, MediaCodecBufferFlags Flags)> _encoding = new Queue<(int, Java.Nio.ByteBuffer, int, long, MediaCodecBufferFlags)>();
         private readonly Dictionary<int, Java.Nio.ByteBuffer> _outputBuffers = new Dictionary<int, Java.Nio.ByteBuffer>();
         private bool _inputBusy;
         private bool _formatAnnounced;
@@ -112,12 +113,12 @@ namespace Android.Media
 
         public void QueueInputBuffer(int index, int offset, int size, long presentationTimeUs, MediaCodecBufferFlags flags)
         {
-            // Pass-through: the input becomes the next output buffer unchanged.
+            // Pass-through: the input becomes an output buffer unchanged, once it is encoded.
             var copy = new Java.Nio.ByteBuffer(size);
             copy.Put(_input.Array, offset, size);
             var id = _nextOutput++;
             _outputBuffers[id] = copy;
-            _output.Enqueue((id, copy, size, presentationTimeUs, flags));
+            _encoding.Enqueue((id, copy, size, presentationTimeUs, flags));
         }
 
         public int DequeueOutputBuffer(BufferInfo info, long timeoutUs)
@@ -129,6 +130,11 @@ namespace Android.Media
             }
             if (_output.Count == 0)
             {
+                // Encoding takes a while: what was queued before this poll comes out on the next.
+                while (_encoding.Count > 0)
+                {
+                    _output.Enqueue(_encoding.Dequeue());
+                }
                 _inputBusy = false;
                 return (int)MediaCodecInfoState.TryAgainLater;
             }
