@@ -99,7 +99,7 @@ namespace VoiceTools.Core
 
         public static T Resolve<T>(object paramerter)
         {
-            Container.UseInstance(paramerter);
+            Container.UseInstance(paramerter.GetType(), paramerter);
             return Container.Resolve<T>();
         }
     }

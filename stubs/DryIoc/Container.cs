@@ -62,11 +62,11 @@ namespace DryIoc
             Add(typeof(TService), r => factory(r), reuse);
         }
 
-        public void UseInstance(object instance)
+        public void UseInstance(Type serviceType, object instance)
         {
             lock (_lock)
             {
-                _registrations[instance.GetType()] = new Registration { IsSingleton = true, HasInstance = true, Instance = instance };
+                _registrations[serviceType] = new Registration { IsSingleton = true, HasInstance = true, Instance = instance };
             }
         }
 

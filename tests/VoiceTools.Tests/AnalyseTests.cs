@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using VoiceTools.Core;
 using VoiceTools.Core.Properties;
 using VoiceTools.Core.Services;
@@ -70,8 +71,17 @@ namespace VoiceTools.Tests
             var analyse = Ioc.Resolve<IAnalyseService>();
             AndroidApp.OnMain(() => ((IButtonController)AndroidApp.Find<ImageButton>(page)).SendClicked());
             AndroidApp.WaitFor(() => analyse.State == AnalyseService.StateEnum.Recording);
+
+            // Recording again while a recording listens ends the earlier one instead of waiting for it.
+            var restarted = false;
+            analyse.StateChanged += (s, e) => restarted |= analyse.State == AnalyseService.StateEnum.None;
+            var again = Task.Run(analyse.RecordAndAnalyse);
+            AndroidApp.WaitFor(() => restarted && analyse.State == AnalyseService.StateEnum.Recording);
+            Thread.Sleep(300);
+
             AndroidApp.SelectTab<StatisticsPage>();
             AndroidApp.WaitFor(() => analyse.State == AnalyseService.StateEnum.None);
+            Assert.Null(again.Result);
             Thread.Sleep(300);
             Assert.IsType<StatisticsPage>(Screen.CurrentPage);
 

@@ -45,6 +45,12 @@ namespace VoiceTools.Tests
 
             var (played, rate) = Audio.Read(app.SpeakerWav);
             Assert.True(Audio.Power(played, rate, 220) > 20 * Audio.Power(played, rate, 246.9));
+
+            // Leaving the tab stops its advert.
+            var advert = AndroidApp.Find<AdView>(page);
+            Assert.True(advert.Active);
+            AndroidApp.SelectTab<VolumePage>();
+            Assert.False(advert.Active);
         }
 
         [Fact]

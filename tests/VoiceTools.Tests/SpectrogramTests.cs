@@ -29,13 +29,19 @@ namespace VoiceTools.Tests
         [Fact]
         public void TheSpectrumOfAToneHasItsEnergyInItsBand()
         {
-            using var app = AndroidApp.Start(Audio.Voice(1000));
+            using var app = AndroidApp.Start(Audio.Voice(440));
             ShowSpectrogram();
             var data = Ioc.Resolve<IDataService>();
-            AndroidApp.WaitFor(() => data.SnapShots_Spectrogram.Count > 5);
+            AndroidApp.WaitFor(() => data.SnapShots_Spectrogram.Count > 5 && data.SnapShots_Harmonics.HasData);
             var spectrum = data.SnapShots_Spectrogram.Last.Value.Data;
             var peak = System.Array.IndexOf(spectrum, spectrum.Max());
-            Assert.InRange(peak * data.SampleRateLowPitch / DataService.WINDOWSIZE, 990, 1010);
+            Assert.InRange(peak * data.SampleRateLowPitch / DataService.WINDOWSIZE, 430, 450);
+
+            // The harmonics are read at twice and three times the pitch, each weaker than the last.
+            var harmonics = data.SnapShots_Harmonics.Current;
+            _output.WriteLine($"H1 {harmonics.H1} H2 {harmonics.H2} H3 {harmonics.H3}");
+            Assert.InRange(harmonics.H1, 0.9, 1);
+            Assert.InRange(harmonics.H2, 0.8, harmonics.H1);
         }
 
         [Fact]

@@ -27,6 +27,8 @@ namespace VoiceTools.Core.Controls
             var data = AnalyseData;
             var canvas = e.Surface.Canvas;
             var size = e.Info.Size;
+            if (data == null)
+                return;
             if (!data.Pitch_Low95.HasValue)
                 return;
             if (!data.Pitch_High95.HasValue)

@@ -114,6 +114,9 @@ namespace VoiceTools.Core.Controls
 
         protected void DrawFloatData(SKCanvas canvas, SKSizeI canvasSize, float[] data)
         {
+            using (var dash = SKPathEffect.CreateDash(new float[] {1, 1}, 0))
+            using (var corner = SKPathEffect.CreateCorner(20))
+            using (var pathEffect = SKPathEffect.CreateSum(dash, corner))
             using (var path = new SKPath())
             using (var paint = new SKPaint
             {
@@ -121,7 +124,7 @@ namespace VoiceTools.Core.Controls
                 StrokeWidth = 1,
                 Style = SKPaintStyle.Stroke,
                 IsAntialias = true,
-                PathEffect = SKPathEffect.CreateSum(SKPathEffect.CreateDash(new float[] {1, 1}, 0), SKPathEffect.CreateCorner(20))
+                PathEffect = pathEffect
             })
             {
                 var pixelsBetweenDataPoints = (float) canvasSize.Width / data.Length;

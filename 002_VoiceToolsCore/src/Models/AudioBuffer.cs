@@ -68,7 +68,10 @@ namespace VoiceTools.Core.Models
 
         public bool HasNewData(uint windowSize)
         {
-            return _newData && Length > windowSize;
+            if (!_newData || Length <= windowSize)
+                return false;
+            _newData = false;
+            return true;
         }
 
         public void Reset()
@@ -76,6 +79,7 @@ namespace VoiceTools.Core.Models
             this.Offset = 0;
             this.Length = 0;
             this.OffsetEnd = 0;
+            _newData = false;
         }
 
         public short[] ToArray()

@@ -24,6 +24,7 @@ namespace VoiceTools.Core.Models
                     _values.RemoveFirst();
                     _total.Subtract(ref item);
                     _count--;
+                    _changed = true;
                 }
             }
         }
@@ -52,6 +53,7 @@ namespace VoiceTools.Core.Models
                     lock (_lockObect)
                     {
                         _current.Average(ref _total, _count);
+                        _changed = false;
                     }
                 }
                 return _current;

@@ -187,6 +187,8 @@ namespace VoiceTools.Core.Models
 
             _pitch_High95 = null;
             _pitch_Low95 = null;
+            _pitch_High80 = null;
+            _pitch_Low80 = null;
             _pitch_Median = null;
             _pitch_Mean = null;
 

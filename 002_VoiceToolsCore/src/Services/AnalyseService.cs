@@ -42,9 +42,9 @@ namespace VoiceTools.Core.Services
 
         public async Task<AnalyseData> RecordAndAnalyse()
         {
-            // Marks any earlier run as cancelled, then waits until it returns to None before the
-            // shared flag and state are reused.
-            _cancel = true;
+            // Cancels any earlier run, stopping its listening, then waits until it returns to None
+            // before the shared flag and state are reused.
+            Cancel();
 
             while (State != StateEnum.None)
             {
@@ -59,12 +59,12 @@ namespace VoiceTools.Core.Services
             var audioBuffer = new AudioBuffer(_audioManager.Frequency.Value * MAX_RECORD_TIME, 4096 * 10) { Cyclic = false };
 
             // Analysis starts before listening so windows are processed while audio arrives; it
-            // keeps looping until State leaves Recording.
+            // keeps looping until a pass made after State leaves Recording.
             var analyseTask = AnalyseData(audioBuffer);
 
             await _audioManager.ListenAsync(audioBuffer, true);
 
-            // Leaving Recording ends the analysis loop once its current pass and delay finish.
+            // Leaving Recording ends the analysis loop after one more pass over what was recorded.
             State = StateEnum.Analysing;
 
             var analyseData = await analyseTask;
@@ -86,8 +86,12 @@ namespace VoiceTools.Core.Services
             VoiceTools.Core.Services.AudioFunctions.AudioFunctions audioFunctions = new VoiceTools.Core.Services.AudioFunctions.AudioFunctions();
             audioFunctions.Init(DATA_WINDOWSIZE_LARGE, (uint)_audioManager.Frequency.Value);
 
-            while (State == StateEnum.Recording)
+            bool recording;
+            do
             {
+                // Read before the pass, so the pass after recording ends takes in the last samples.
+                recording = State == StateEnum.Recording;
+
                 // Each step moves 512 samples, so consecutive 4096-sample windows overlap by 3584.
                 while (index < audioBuffer.Offset - DATA_WINDOWSIZE_LARGE && !_cancel) //Only complete runs of data incrementing by DATA_INCREMENT
                 {
@@ -111,6 +115,7 @@ namespace VoiceTools.Core.Services
 
                 await Task.Delay(100); //Delay so we don't take up all the spare CPU
             }
+            while (recording);
 
             if(_cancel)
             {

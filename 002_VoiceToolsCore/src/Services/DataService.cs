@@ -265,9 +265,9 @@ namespace VoiceTools.Core.Services
 
                         if (tonePitch != null)
                         {
-                            // Converts pitch to a bucket position, e.g. 220 Hz at 44100 Hz gives
-                            // 220 / 44100 × 4096 ≈ 20.4.
-                            float scale = (float)(tonePitch / _sampleRate * 4096);
+                            // Converts pitch to a bucket position of the low-pitch spectrum, e.g.
+                            // 220 Hz at 44100 Hz, reduced to 8820 Hz, gives 220 / 8820 × 4096 ≈ 102.2.
+                            float scale = (float)(tonePitch / _sampleRateLowPitch * 4096);
                             float max = _audioFunctions.NativeAudioMethods.Max_Mag(mag, scale);
 
                             // H1 to H3 are the magnitudes at 2, 3 and 4 times F0, relative to F0's

@@ -175,12 +175,16 @@ namespace VoiceTools.Core.Services
             {
                 try
                 {
-                    // Get Current count
-                    var eventCount = Preferences.Get(SETTING_EVENTCOUNT, 0);
-                    // Increment
-                    eventCount += 1;
-                    // Save back
-                    Preferences.Set(SETTING_EVENTCOUNT, eventCount);
+                    // One event at a time, so none is lost between reading and saving the count.
+                    lock (this)
+                    {
+                        // Get Current count
+                        var eventCount = Preferences.Get(SETTING_EVENTCOUNT, 0);
+                        // Increment
+                        eventCount += 1;
+                        // Save back
+                        Preferences.Set(SETTING_EVENTCOUNT, eventCount);
+                    }
                 }
                 catch (Exception ex)
                 {

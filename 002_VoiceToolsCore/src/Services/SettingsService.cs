@@ -58,6 +58,7 @@ namespace VoiceTools.Core.Services
 
             Pitch_RangeHigh = 500;
             Pitch_RangeLow = 50;
+            Pitch_MeasureInNotes = true;
             Pitch_ShowGenderRange = true;
             Pitch_ShowTarget = false;
             Pitch_TargetHigh = 230;

@@ -195,8 +195,10 @@ namespace VoiceTools.Core.ViewModels
 
                             await Task.Delay(1000);
                         }
-                        catch (FeatureNotSupportedException)
+                        catch (FeatureNotSupportedException ex)
                         {
+                            // No email on this device: the user is told, as with any other failure.
+                            await MainThread.InvokeOnMainThreadAsync(async () => await Application.Current.MainPage.DisplayAlert(General_Error_Title, ex.Message, General_Error_Cancel));
                         }
                         catch (TaskCanceledException)
                         {

@@ -246,8 +246,8 @@ namespace VoiceTools.Core.ViewModels
             set
             {
                 // The value is clamped to 5–30 before the equality check. A 40 is stored as 30,
-                // and it is a no-op when 30 is already stored.
-                Constrain(ref value, 5, 30);
+                // or left when 30 is already stored, and the page is told to show 30.
+                if (Constrain(ref value, 5, 30)) Xamarin.Forms.Device.BeginInvokeOnMainThread(() => RaisePropertyChanged(nameof(Audio_RecordTimeInSeconds)));
                 if (Audio_RecordTimeInSeconds == value) return;
                 _settingsService.Audio_RecordTimeInSeconds = value;
                 _restartAudio = true;
@@ -304,7 +304,7 @@ namespace VoiceTools.Core.ViewModels
             set
             {
                 // Clamped to 5–60 before comparing with the stored value.
-                Constrain(ref value, 5, 60);
+                if (Constrain(ref value, 5, 60)) Xamarin.Forms.Device.BeginInvokeOnMainThread(() => RaisePropertyChanged(nameof(Phrases_RemindEveryX)));
                 if (Phrases_RemindEveryX == value) return;
                 _settingsService.Phrases_RemindEveryX = value;
             }
@@ -380,7 +380,7 @@ namespace VoiceTools.Core.ViewModels
             {
                 // Low stays at least 20 below the stored high. With high at 300, setting 290
                 // stores 280. The clamp never moves high; it only limits low.
-                Constrain(ref value, 0, Pitch_RangeHigh - 20);
+                if (Constrain(ref value, 0, Pitch_RangeHigh - 20)) Xamarin.Forms.Device.BeginInvokeOnMainThread(() => RaisePropertyChanged(nameof(Pitch_RangeLow)));
                 if (Pitch_RangeLow == value) return;
                 _settingsService.Pitch_RangeLow = value;
             }
@@ -392,7 +392,7 @@ namespace VoiceTools.Core.ViewModels
             {
                 // High stays at least 20 above the stored low and at most 1000. With low at 100,
                 // setting 110 stores 120.
-                Constrain(ref value, Pitch_RangeLow + 20, 1000);
+                if (Constrain(ref value, Pitch_RangeLow + 20, 1000)) Xamarin.Forms.Device.BeginInvokeOnMainThread(() => RaisePropertyChanged(nameof(Pitch_RangeHigh)));
                 if (Pitch_RangeHigh == value) return;
                 _settingsService.Pitch_RangeHigh = value;
             }
@@ -422,7 +422,7 @@ namespace VoiceTools.Core.ViewModels
             {
                 // Same rule as the range: the target low stays at least 20 below the stored target
                 // high.
-                Constrain(ref value, 0, Pitch_TargetHigh - 20);
+                if (Constrain(ref value, 0, Pitch_TargetHigh - 20)) Xamarin.Forms.Device.BeginInvokeOnMainThread(() => RaisePropertyChanged(nameof(Pitch_TargetLow)));
                 if (Pitch_TargetLow == value) return;
                 _settingsService.Pitch_TargetLow = value;
             }
@@ -433,7 +433,7 @@ namespace VoiceTools.Core.ViewModels
             set
             {
                 // The target high stays at least 20 above the stored target low and at most 1000.
-                Constrain(ref value, Pitch_TargetLow + 20, 1000);
+                if (Constrain(ref value, Pitch_TargetLow + 20, 1000)) Xamarin.Forms.Device.BeginInvokeOnMainThread(() => RaisePropertyChanged(nameof(Pitch_TargetHigh)));
                 if (Pitch_TargetHigh == value) return;
                 _settingsService.Pitch_TargetHigh = value;
             }
@@ -456,7 +456,7 @@ namespace VoiceTools.Core.ViewModels
             set
             {
                 // Volume keeps a gap of 10 instead of 20. With high at 80, setting 75 stores 70.
-                Constrain(ref value, 0, Volume_TargetHigh - 10);
+                if (Constrain(ref value, 0, Volume_TargetHigh - 10)) Xamarin.Forms.Device.BeginInvokeOnMainThread(() => RaisePropertyChanged(nameof(Volume_TargetLow)));
                 if (Volume_TargetLow == value) return;
                 _settingsService.Volume_TargetLow = value;
             }
@@ -467,7 +467,7 @@ namespace VoiceTools.Core.ViewModels
             set
             {
                 // Capped at 120 and kept at least 10 above the stored low.
-                Constrain(ref value, Volume_TargetLow + 10, 120);
+                if (Constrain(ref value, Volume_TargetLow + 10, 120)) Xamarin.Forms.Device.BeginInvokeOnMainThread(() => RaisePropertyChanged(nameof(Volume_TargetHigh)));
                 if (Volume_TargetHigh == value) return;
                 _settingsService.Volume_TargetHigh = value;
             }

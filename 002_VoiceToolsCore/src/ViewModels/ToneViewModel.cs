@@ -87,6 +87,7 @@ namespace VoiceTools.Core.ViewModels
                 {
                     // Rounds to whole hertz, so 219.6 shows as "220Hz".
                     Tone = $"{pitch:0Hz}";
+                    ToneDetail = "";
                     foreach (var key in TONES.Keys)
                     {
                         // Matches within 3% either side of a key, and the first match in

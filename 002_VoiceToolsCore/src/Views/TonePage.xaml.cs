@@ -40,7 +40,7 @@ namespace VoiceTools.Core.Views
         {
             base.OnDisappearing();
             ((ViewModels.ToneViewModel)BindingContext).Disappearing();
-            AdView.Active = true;
+            AdView.Active = false;
         }
 
         private void ShowHelp_Clicked(object sender, EventArgs e)

@@ -112,7 +112,7 @@ namespace VoiceTools.Core.Services.AudioFunctions
             
             if (_lowPitchMode)
             {
-                result.Pitch /= LOW_PITCH_MODE_SCALE;
+                result.Pitch /= _lowPitchReductionFactor;
             }
             return result;
         }
@@ -324,11 +324,11 @@ namespace VoiceTools.Core.Services.AudioFunctions
 
             public void InitDataFromFFT()
             {
-                if (Data_FFT_Calculated)
+                if (!Data_FFT_Calculated)
                 {
                     return;
                 }
-                _audioMethods.ComplexInverse(Data, Data_FFT);
+                _audioMethods.ComplexInverse(Data_FFT, Data);
                 Data_FFT_Calculated = true;
                 Data_Squared_Calculated = false;
                 Data_Squared_Sum_Calculated = false;

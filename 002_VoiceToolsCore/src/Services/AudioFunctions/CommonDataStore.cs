@@ -99,12 +99,12 @@ namespace VoiceTools.Core.Services.AudioFunctions
         }
         public void InitDataFromFFT()
         {
-            if (Data_FFT_Calculated)
+            if (!Data_FFT_Calculated)
             {
                 return;
             }
 
-            _audioMethods.ComplexInverse(Data, Data_FFT);
+            _audioMethods.ComplexInverse(Data_FFT, Data);
 
             Data_FFT_Calculated = true;
             Data_Squared_Calculated = false;

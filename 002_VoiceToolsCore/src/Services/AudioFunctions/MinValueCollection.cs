@@ -34,13 +34,14 @@ namespace VoiceTools.Core.Services.AudioFunctions
 
         public void Start()
         {
-            _currentTimeIndex = (int)(DateTime.UtcNow.Subtract(_startTime).TotalMilliseconds / _resolutionInMs % _capacity);
-
-            int lastIndex = _currentTimeIndex - 1;
-            if (lastIndex < 0)
+            int lastIndex = (int)(DateTime.UtcNow.Subtract(_startTime).TotalMilliseconds / _resolutionInMs % _capacity);
+            if (lastIndex == _currentTimeIndex)
             {
-                lastIndex = _capacity - 1;
+                return;
             }
+
+            // A new period reuses the slot last filled one whole cycle ago: its values have expired.
+            _currentTimeIndex = lastIndex;
 
             for (int ix = 0; ix < _valuesMin.Length; ix++)
             {

@@ -82,7 +82,7 @@ namespace VoiceTools.Core.Services.AudioFunctions
             }
 
             var min = _sampleRate / 900;
-            var max = _sampleRate / 40;
+            var max = System.Math.Min(_sampleRate / 40, _yinLength - 1);
 
             var dict = new Dictionary<uint, float>();
             for (int ix=0;ix<100;ix++)

@@ -283,7 +283,7 @@ namespace VoiceTools.Core.Services.AudioFunctions.Formant
 
             double epsylon = 100 * 2 * Math.PI / sampleRate;
 
-            foreach (var root in roots)
+            foreach (var root in roots.OrderBy(r => r.Phase)) // lowest frequency first
             {
                 if (root.Imaginary < 0) continue;
 
