@@ -7,8 +7,6 @@ namespace VoiceTools.Core.Services.AudioFunctions
     public class AudioFunctions : IDisposable
     {
 
-        private static int LOW_PITCH_MODE_SCALE = 2;
-
         INativeAudioMethods _audioMethods;
         CommonDataStore _commonData;
 
