@@ -25,9 +25,6 @@ namespace VoiceTools.Droid
 
         protected override void OnCreate(Bundle bundle)
         {
-            var ctx = Xamarin.Essentials.Platform.AppContext;
-            var ctx2 = Xamarin.Essentials.Platform.CurrentActivity;
-
             Context = this;
             TabLayoutResource = Resource.Layout.Tabbar;
             ToolbarResource = Resource.Layout.Toolbar;
@@ -55,7 +52,7 @@ namespace VoiceTools.Droid
             }
             catch {}
             KeepScreenOn(true);
-            if ((int)Build.VERSION.SdkInt > 20)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.Lollipop)
             {
                 // Status bar colouring needs API 21 or later. The colour is read after
                 // LoadApplication so that Application.Current and its resources exist.

@@ -63,7 +63,6 @@ namespace VoiceTools.Droid.Services
                     }
                     var request = builder.Build();
 
-                    var callBack = new CustomInterstitialAdLoadCallback(name);
                     // Checked again here, as another load for the same name may have got in first.
                     if (!_interstitialAds.TryAdd(name, null)) return;
 

@@ -57,7 +57,7 @@ namespace VoiceTools.Droid.Services
                 if (inIndex >= 0)
                 {
                     ByteBuffer buffer;
-                    if ((int)Build.VERSION.SdkInt > 21)
+                    if (Build.VERSION.SdkInt > BuildVersionCodes.Lollipop)
                     {
                         buffer = encoder.GetInputBuffer(inIndex);
                     }
@@ -73,12 +73,12 @@ namespace VoiceTools.Droid.Services
                 }
 
                 int outputBufferId = encoder.DequeueOutputBuffer(info, timeoutUs);
-                while (outputBufferId != -1)
+                while (outputBufferId != (int)MediaCodecInfoState.TryAgainLater)
                 {
                     if (outputBufferId >= 0)
                     {
                         ByteBuffer encodedData;
-                        if ((int)Build.VERSION.SdkInt > 21)
+                        if (Build.VERSION.SdkInt > BuildVersionCodes.Lollipop)
                         {
                             encodedData = encoder.GetOutputBuffer(outputBufferId);
                         }
@@ -178,7 +178,6 @@ namespace VoiceTools.Droid.Services
                 _highQuality = highQuality;
                 var rate = audiomanager.GetProperty(Android.Media.AudioManager.PropertyOutputSampleRate);
                 var defaultfreq = 44100;
-                int.TryParse(rate, out defaultfreq);
                 int.TryParse(rate, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out defaultfreq);
                 if (defaultfreq == 0) defaultfreq = 44100;
 
@@ -203,7 +202,6 @@ namespace VoiceTools.Droid.Services
                     if (!frequences.Contains(48000)) frequences.Add(48000);
                 }
 
-                var buffer = new short[4096];
                 AudioRecord recorder = null;
                 foreach (var frequency in frequences)
                 {
@@ -390,9 +388,8 @@ namespace VoiceTools.Droid.Services
 
             StopPlay();
             AudioTrack audioTrack;
-            if ((int)Build.VERSION.SdkInt > 21)
+            if (Build.VERSION.SdkInt > BuildVersionCodes.Lollipop)
             {
-                var audiomanager = (Android.Media.AudioManager)MainActivity.Context.GetSystemService(Context.AudioService);
                 var attribute = new AudioAttributes.Builder()
                     .SetUsage(AudioUsageKind.Media)
                     .SetContentType(AudioContentType.Speech)
@@ -595,7 +592,7 @@ namespace VoiceTools.Droid.Services
             var offset = 0;
 
             AudioTrack audioTrack;
-            if ((int)Build.VERSION.SdkInt > 21)
+            if (Build.VERSION.SdkInt > BuildVersionCodes.Lollipop)
             {
                 audioTrack = new AudioTrack(
                     new AudioAttributes.Builder()
