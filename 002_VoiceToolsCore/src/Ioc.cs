@@ -19,7 +19,7 @@ namespace VoiceTools.Core
                 return;
             }
 
-            if (Device.RuntimePlatform == "iOS")
+            if (Device.RuntimePlatform == Device.iOS)
             {
                 Container = new Container(Rules.Default.WithUseInterpretation());
             }
@@ -97,9 +97,9 @@ namespace VoiceTools.Core
             return Container.Resolve<T>();
         }
 
-        public static T Resolve<T>(object paramerter)
+        public static T Resolve<T>(object parameter)
         {
-            Container.UseInstance(paramerter.GetType(), paramerter);
+            Container.UseInstance(parameter.GetType(), parameter);
             return Container.Resolve<T>();
         }
     }

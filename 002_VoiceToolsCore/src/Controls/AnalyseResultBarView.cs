@@ -78,7 +78,7 @@ namespace VoiceTools.Core.Controls
 
         private float CalcY(float pitch, double low, double high, int height)
         {
-            return (float)((1 - (pitch - low) / (high - low)) * (float)height);
+            return (float)((1 - (pitch - low) / (high - low)) * height);
         }
         private float CalcHeight(float pitch, float pitchBase, double low, double high, int height)
         {

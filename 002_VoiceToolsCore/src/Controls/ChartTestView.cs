@@ -111,7 +111,7 @@ namespace VoiceTools.Core.Controls
                     {
                         canvas.DrawText(_testMessage ?? "",
                             new SKPoint(10,
-                                (float) (canvasHeight - 30)), paint);
+                                canvasHeight - 30), paint);
                     }
                 }
 

@@ -140,7 +140,7 @@ namespace VoiceTools.Core.Controls
             }
         }
 
-        void DrawBar(string text, int position, int count, double size, SKCanvas canva, SKSizeI canvasSize)
+        void DrawBar(string text, int position, int count, double size, SKCanvas canvas, SKSizeI canvasSize)
         {
         }
     }

@@ -86,7 +86,7 @@ namespace VoiceTools.Core.Controls
 				{
 					for (int s = 0; s < scheme.Width; s++)
 					{
-						schemePtrBase[j * scheme.Width + s] = cols[(int)(((double)s / (double)size.Width) * 255)];
+						schemePtrBase[j * scheme.Width + s] = cols[(int)(((double)s / size.Width) * 255)];
 					}
 				}
 				

@@ -57,7 +57,7 @@ namespace VoiceTools.Core.Models
             var length = Length; //This is to avoid changes to Length while this function is working
             var lastSampleIndex = LastSampleIndex; //This is to avoid changes to LastSampleIndex while this function is working
 
-            var fIndex = (float)(timeStamp.Subtract(_startTime).TotalMilliseconds / ((float)this.ResolutionInMs));
+            var fIndex = (float)(timeStamp.Subtract(_startTime).TotalMilliseconds / this.ResolutionInMs);
 
             end = Math.Min((int)fIndex, lastSampleIndex);
             start = Math.Max(lastSampleIndex - length, ((int)fIndex) - RawDataLength);
@@ -156,7 +156,6 @@ namespace VoiceTools.Core.Models
         {
             CalcRanges(DateTime.UtcNow, out var start, out var end, out var offset);
 
-            var length = Length;
             for (int i = start; i < end; i++)
             {
                 yield return this.RawData[i % RawDataLength];

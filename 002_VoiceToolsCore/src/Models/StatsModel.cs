@@ -145,7 +145,7 @@ namespace VoiceTools.Core.Models
                             if (sum > count80high && !_pitch_High80.HasValue)
                                 _pitch_High80 = (float)(i / 10.0 + 50);
                         }
-                        _pitch_Mean = (float)_samplesPitchTotal / (float)_sampleCount;
+                        _pitch_Mean = (float)_samplesPitchTotal / _sampleCount;
 
                         //Volume:
                         sum = 0;
@@ -159,7 +159,7 @@ namespace VoiceTools.Core.Models
                             if (sum > count95high && !_volume_High95.HasValue)
                                 _volume_High95 = (float)(i / 10.0);
                         }
-                        _volume_Mean = (float)_samplesVolumeTotal / (float)_sampleCount;
+                        _volume_Mean = (float)_samplesVolumeTotal / _sampleCount;
                     }
                     #endregion
                 }

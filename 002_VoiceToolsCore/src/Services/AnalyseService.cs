@@ -106,7 +106,7 @@ namespace VoiceTools.Core.Services
 
                     // Pitch is kept only at a YIN confidence of 0.8 or more; otherwise null is
                     // passed along with the volume.
-                    float? tonePitch = (pitch != null && pitch.Confidence >= 0.8) ? (float)pitch.Pitch : (float?)null;
+                    float? tonePitch = (pitch != null && pitch.Confidence >= 0.8) ? (float)pitch.Pitch : null;
 
                     stats.AddData(tonePitch, volumeDB);
 

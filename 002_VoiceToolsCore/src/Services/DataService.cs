@@ -267,7 +267,7 @@ namespace VoiceTools.Core.Services
                         {
                             // Converts pitch to a bucket position of the low-pitch spectrum, e.g.
                             // 220 Hz at 44100 Hz, reduced to 8820 Hz, gives 220 / 8820 × 4096 ≈ 102.2.
-                            float scale = (float)(tonePitch / _sampleRateLowPitch * 4096);
+                            float scale = (float)(tonePitch / _sampleRateLowPitch * WINDOWSIZE);
                             float max = _audioFunctions.NativeAudioMethods.Max_Mag(mag, scale);
 
                             // H1 to H3 are the magnitudes at 2, 3 and 4 times F0, relative to F0's

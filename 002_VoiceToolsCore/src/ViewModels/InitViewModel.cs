@@ -60,7 +60,7 @@ namespace VoiceTools.Core.ViewModels
                 await _dataService.Start();
                 await MainThread.InvokeOnMainThreadAsync(() =>
                 {
-                    Application.Current.MainPage = Device.RuntimePlatform == Device.iOS ? (Page)new MainPageiOS() : new MainPageAndroid();
+                    Application.Current.MainPage = Device.RuntimePlatform == Device.iOS ? new MainPageiOS() : new MainPageAndroid();
                 });
                 _purchaseService.SilentCheckMonthly();
                 await _purchaseService.PromptForPurchaseIfAppropriateAsync();

@@ -168,7 +168,7 @@ namespace VoiceTools.Core.Services.AudioFunctions
             {
                 return 0;
             }
-            return 10f * (float)Math.Log10(_commonData.Data_Squared_Sum / (float)_commonData.DataSize);
+            return 10f * (float)Math.Log10(_commonData.Data_Squared_Sum / _commonData.DataSize);
         }
 
         public void ApplyWindow()
@@ -181,15 +181,15 @@ namespace VoiceTools.Core.Services.AudioFunctions
             
             _commonData.InitFFT();
 
-            var cAtn = _commonData.Data_FFT;
+            var spectrum = _commonData.Data_FFT;
 
 
             // Lowest and high sample result in data loss so avoid those.
             _noiseCancelData[channel].Start();
             for (uint rank = 1; rank < _commonData.DataSizeHalf; rank++)
             {
-                var re = cAtn[rank];
-                var im = cAtn[_commonData.DataSize - rank];
+                var re = spectrum[rank];
+                var im = spectrum[_commonData.DataSize - rank];
                 double polMag = Math.Sqrt(re * re + im * im);
                 double polAngle = Math.Atan2(im, re);
 
@@ -202,17 +202,17 @@ namespace VoiceTools.Core.Services.AudioFunctions
                 re = (float)(polMag * Math.Cos(polAngle));
                 if (im < 0)
                 {
-                    im = (float)-1 * (float)Math.Sqrt(polMag * polMag - re * re);
+                    im = -(float)Math.Sqrt(polMag * polMag - re * re);
                 }
                 else
                 {
                     im = (float)Math.Sqrt(polMag * polMag - re * re);
                 }
-                cAtn[rank] = re;
-                cAtn[_commonData.DataSize - rank] = im;
+                spectrum[rank] = re;
+                spectrum[_commonData.DataSize - rank] = im;
             }
 
-            _audioMethods.ComplexInverse(cAtn, _commonData.Data);
+            _audioMethods.ComplexInverse(spectrum, _commonData.Data);
             _commonData.ResetExceptFFT();
         }
         public void CancelNoise()

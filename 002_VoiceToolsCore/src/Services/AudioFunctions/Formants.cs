@@ -2,7 +2,7 @@ namespace VoiceTools.Core.Services.AudioFunctions
 {
     class Formants
     {
-        public void ApplyPreEmpjasos(float[] data)
+        public void ApplyPreEmphasis(float[] data)
         {
         }
     }

@@ -96,7 +96,7 @@ namespace VoiceTools.Core.Services.AudioFunctions
             a = data[ix - 1];
             float c = data[ix];
             b = data[ix + 1];
-            return c - 0.25f * (a - b) * (pos - (float)ix);
+            return c - 0.25f * (a - b) * (pos - ix);
         }
 
         public virtual float Mean(float[] data)

@@ -91,7 +91,7 @@ namespace VoiceTools.Core.Services.AudioFunctions
                 {
                     break;
                 }
-                var chance = 0.01 + ((double)ix) * 0.01;
+                var chance = 0.01 + ix * 0.01;
 
                 tau = 0;
                 for (uint ic = min; ic < max; ic++)
@@ -133,7 +133,7 @@ namespace VoiceTools.Core.Services.AudioFunctions
             {
                 var chance = dict[key] / sum;
                 var better_tau = _audioMethods.Quadratic_Peak_Pos(_yin, key);
-                var freq = (float)_sampleRate / better_tau;
+                var freq = _sampleRate / better_tau;
                 pitches.Add(freq, chance);
             }
 

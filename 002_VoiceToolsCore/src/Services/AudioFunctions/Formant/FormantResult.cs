@@ -10,10 +10,10 @@ namespace VoiceTools.Core.Services.AudioFunctions.Formant
         public static FormantResult Calculate(FormantData[] data)
         {
             FormantResult result = new FormantResult();
-            result.F1 = data.Length > 0 && data[0].frequency > 0 && data[0].frequency < 10000 ? data[0].frequency : (double?)null;
-            result.F2 = data.Length > 1 && data[1].frequency > 0 && data[1].frequency < 10000 ? data[1].frequency : (double?)null;
-            result.F3 = data.Length > 2 && data[2].frequency > 0 && data[2].frequency < 10000 ? data[2].frequency : (double?)null;
-            result.F4 = data.Length > 3 && data[3].frequency > 0 && data[3].frequency < 10000 ? data[3].frequency : (double?)null;
+            result.F1 = data.Length > 0 && data[0].frequency > 0 && data[0].frequency < 10000 ? data[0].frequency : null;
+            result.F2 = data.Length > 1 && data[1].frequency > 0 && data[1].frequency < 10000 ? data[1].frequency : null;
+            result.F3 = data.Length > 2 && data[2].frequency > 0 && data[2].frequency < 10000 ? data[2].frequency : null;
+            result.F4 = data.Length > 3 && data[3].frequency > 0 && data[3].frequency < 10000 ? data[3].frequency : null;
             return result;
         }
     }

@@ -222,7 +222,7 @@ namespace VoiceTools.Core.Services.AudioFunctions.Formant
             return lpc;
         }
 
-        /* Wraper methods */
+        /* Wrapper methods */
 
         public static int DataLength(double sampleRate)
         {
